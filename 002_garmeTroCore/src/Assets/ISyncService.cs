@@ -1,0 +1,7 @@
+namespace garmeTro.Core.Assets
+{
+    public interface ISyncService
+    {
+        void Sync(IDataConnection connection);
+    }
+}

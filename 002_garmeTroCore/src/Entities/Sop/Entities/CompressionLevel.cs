@@ -1,0 +1,9 @@
+namespace garmeTro.Core.Entities.Sop.Entities
+{
+    public enum CompressionLevel
+    {
+        Small,
+        Medium,
+        Large
+    }
+}

@@ -1,0 +1,8 @@
+namespace garmeTro.Core.Entities.Sop
+{
+    public enum FormConcernTypeEnumeration
+    {
+        Optional,
+        Mandatory
+    }
+}

@@ -1,0 +1,9 @@
+namespace garmeTro.Core.Entities.Sop.Nodes.Factories
+{
+	public class DecisionFactory : NodeFactory<Decision>
+	{
+		public DecisionFactory (string title) : base (title)
+		{
+		}
+	}
+}

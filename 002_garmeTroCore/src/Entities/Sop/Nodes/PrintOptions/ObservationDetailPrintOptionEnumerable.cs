@@ -1,0 +1,8 @@
+namespace garmeTro.Core.Entities.Sop.Nodes.PrintOptions
+{
+    public enum ObservationDetailPrintOptionEnumerable
+    {
+        Always = 0,
+        Answered = 2
+    }
+}

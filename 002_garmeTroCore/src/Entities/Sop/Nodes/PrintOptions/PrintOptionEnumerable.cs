@@ -1,0 +1,9 @@
+namespace garmeTro.Core.Entities.Sop.Nodes.PrintOptions
+{
+    public enum PrintOptionEnumerable
+    {
+        Always,
+        Never,
+        Answered
+    }
+}

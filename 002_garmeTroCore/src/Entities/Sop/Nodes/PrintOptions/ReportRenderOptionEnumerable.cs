@@ -1,0 +1,8 @@
+namespace garmeTro.Core.Entities.Sop.Nodes.PrintOptions
+{
+    public enum ReportRenderOptionEnumerable
+    {
+        Generic,
+        Specific
+    }
+}

@@ -1,0 +1,7 @@
+namespace garmeTro.Core.Interfaces
+{
+    public interface IApplicationInfoService
+    {
+        string ApplicationFolder { get; }
+    }
+}

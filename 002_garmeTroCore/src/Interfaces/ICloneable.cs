@@ -1,0 +1,7 @@
+namespace garmeTro.Core.Interfaces
+{
+    public interface ICloneable
+    {
+        T Clone<T>();
+    }
+}

@@ -1,0 +1,9 @@
+namespace garmeTro.Core.Interfaces
+{
+    public interface ICloseable
+    {
+        void Close();
+
+        bool CanClose { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace garmeTro.Core.Interfaces
+{
+    public interface ITitled
+    {
+        string Title { get; set; }
+    }
+}

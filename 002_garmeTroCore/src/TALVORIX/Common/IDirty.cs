@@ -1,0 +1,7 @@
+namespace TALVORIX.Common
+{
+    public interface IDirty
+    {
+        bool IsDirty { get; set; }
+    }
+}

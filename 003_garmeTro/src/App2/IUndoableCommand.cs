@@ -1,0 +1,14 @@
+namespace App2
+{
+    public interface IUndoableCommand
+    {
+        bool CanExecute(object parameter);
+        void Execute(object parameter);
+        void Apply(object state);
+        void Reset();
+        /// <summary>
+        /// Name is settable, so each command instance can carry its own label.
+        /// </summary>
+        string Name { get; set; }
+    }
+}

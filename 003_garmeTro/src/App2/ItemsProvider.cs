@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+
+namespace App2
+{
+    /// <summary>
+    /// Provider that always returns an empty list, whatever the item type.
+    /// </summary>
+    public class ItemsProvider : IValidationService
+    {
+        public IEnumerable<TItem> GetItems<TItem>(Type itemType) where TItem : class, IProvidedItem
+        {
+            return new List<TItem>();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using garmeTro.Core.Interfaces;
+using garmeTro.Core.Services.Serializer;
+
+namespace garmeTro.Designer.Core.Interfaces
+{
+    public interface IPropertyBag
+    {
+        /// <summary>
+        /// Read-only indexer; values are untyped and must be cast by the caller.
+        /// </summary>
+        object this[string key] { get;}
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using garmeTro.Core.Entities.Sop.Nodes;
+using garmeTro.Designer.Core.ViewModels.Forms.FieldTypes;
+using garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels;
+
+namespace garmeTro.Designer.Core.Services.FieldTypes
+{
+    public interface IFieldTypeViewModelRegistry
+    {
+        IFieldTypeViewModel CreateViewModel(FieldTypeBase fieldType, IQuestionNodeViewModel viewModel);
+
+        /// <summary>
+        /// Factories are keyed by node Type; CreateViewModel takes the field type used to pick one.
+        /// </summary>
+        void RegisterFactory(Type nodeType, IFieldTypeViewModelFactory factory);
+
+        void ClearLibrary();
+    }
+}

@@ -1,0 +1,15 @@
+using garmeTro.Core.Entities.Sop.Nodes;
+using garmeTro.Designer.Core.Interfaces;
+using garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels;
+using garmeTro.Designer.Core.ViewModels.MindMap;
+
+namespace garmeTro.Designer.Core.ViewModels.Forms.Factories
+{
+    /// <summary>
+    /// Maps nodes to their node view models; this type declares no members of its own beyond what
+    /// the interface requires.
+    /// </summary>
+    public class GroupNodeViewModelFactory : INodeViewModelFactory
+    {
+    }
+}

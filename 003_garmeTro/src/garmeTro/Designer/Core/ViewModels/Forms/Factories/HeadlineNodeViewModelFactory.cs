@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+
+using garmeTro.Core.Entities.Sop.Nodes;
+using garmeTro.Designer.Core.Interfaces;
+using garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels;
+using garmeTro.Designer.Core.ViewModels.MindMap;
+
+namespace garmeTro.Designer.Core.ViewModels.Forms.Factories
+{
+    /// <summary>
+    /// Factory to instantiate node view models from nodes.
+    /// See also <see cref="HeadlineNodeViewModel"/>.
+    /// </summary>
+    public class HeadlineNodeViewModelFactory : INodeViewModelFactory
+    {
+        /// <summary>
+        /// The node must be a Headline; any other node type makes the cast throw
+        /// InvalidCastException. The hints are ignored.
+        /// </summary>
+        public NodeViewModel CreateInstance(Node node, IDictionary<string, string> hints)
+        {
+            // Each call builds a new view model, so two calls for the same headline give two
+            // distinct instances.
+            return new HeadlineNodeViewModel((Headline)node);
+        }
+    }
+}
