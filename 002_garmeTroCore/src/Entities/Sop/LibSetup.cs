@@ -28,12 +28,10 @@ namespace garmeTro.Core.Entities.Sop
 					return;
 
 				_equipmentTypes = value;
-				// The raised name is "EquipmentType", not the property name "EquipmentTypes", so
-				// bindings on EquipmentTypes get no notice.
-				RaisePropertyChanged("EquipmentType");
+				RaisePropertyChanged("EquipmentTypes");
 
-				// Runs even when the new value is null.
-				AttachChildHandlers(EquipmentTypes);
+				if (EquipmentTypes != null)
+					AttachChildHandlers(EquipmentTypes);
 			}
 		}
 

@@ -27,7 +27,7 @@ namespace garmeTro.Core.Entities.Sop
         {
             // Only the language-library constructor initialises children; the parameterless and
             // children-list constructors skip this step.
-            Children.InitializeNewInstance(this);
+            Children.SetParent(this);
         }
 
         /// <summary>

@@ -56,6 +56,7 @@ namespace garmeTro.Core.Entities.Sop.Localisation {
                 _localizedEntities = value;
                 // A replaced collection must rebuild the dictionary, or lookups would keep
                 // answering from the old list.
+                _localizedEntityRegistry.Clear();
                 EnsureHashRegistry();
                 RaisePropertyChanged("LocalizedEntities");
             }

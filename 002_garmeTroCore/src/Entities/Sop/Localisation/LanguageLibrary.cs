@@ -43,6 +43,7 @@ namespace garmeTro.Core.Entities.Sop.Localisation {
             set {
                 if (_languages == value) return;
                 _languages = value;
+                _languageRegistry.Clear();
                 RaisePropertyChanged("Languages");
             }
         }
@@ -64,6 +65,7 @@ namespace garmeTro.Core.Entities.Sop.Localisation {
         public void AddLanguage(Language language) {
             // Adding a culture that is already present is ignored, and the first language added
             // becomes the default when none is set.
+            EnsureHashRegistry();
             if (!_languageRegistry.ContainsKey(language.Culture)) {
                 _languageRegistry.Add(language.Culture, language);
                 _languages.Add(language);
@@ -76,9 +78,9 @@ namespace garmeTro.Core.Entities.Sop.Localisation {
             if (!_languageRegistry.ContainsKey(languageId)) return;
             var removed = _languageRegistry.Remove(languageId);
             removed = _languages.Remove(_languages.FirstOrDefault((lang) => lang.Culture.Equals(languageId)));
+            if (DefaultLanguage != languageId) return;
             if (_languages.Count == 0) {
-                // Removing a language resets the default to the first one left, even if the
-                // removed one was not the default.
+                // Removing the default language resets the default to the first one left.
                 DefaultLanguage = null;
             } else {
                 DefaultLanguage = _languages.First().Culture;
@@ -86,8 +88,8 @@ namespace garmeTro.Core.Entities.Sop.Localisation {
         }
 
         public bool HasLanguage(CultureInfo culture) {
-            // Looks up the two-letter code, so "en" matches but a registered "en-US" does not.
-            return _languageRegistry.ContainsKey(culture.TwoLetterISOLanguageName);
+            EnsureHashRegistry();
+            return _languageRegistry.ContainsKey(culture.Name);
         }
 
         public override void AttachHandlers() {

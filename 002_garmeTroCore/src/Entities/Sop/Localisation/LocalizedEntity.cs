@@ -42,6 +42,7 @@ namespace garmeTro.Core.Entities.Sop.Localisation {
             set {
                 if (_localizedProperties == value) return;
                 _localizedProperties = value;
+                _propertyRegistry.Clear();
                 EnsureHashRegistry();
                 RaisePropertyChanged("LocalizedProperties");
             }

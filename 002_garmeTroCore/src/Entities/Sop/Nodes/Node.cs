@@ -27,13 +27,13 @@ namespace garmeTro.Core.Entities.Sop.Nodes
 		{
 			// Children must know their owner before any node is added, otherwise parent links stay
 			// unset.
-			this._children.OnParentSet(this);
+			this._children.SetParent(this);
 		}
 
 		protected Node(NodeCollection children)
 		{
 			this._children = children;
-			this._children.OnParentSet(this);
+			this._children.SetParent(this);
 		}
 
 		public event EventHandler AnswerChanged
@@ -101,7 +101,7 @@ namespace garmeTro.Core.Entities.Sop.Nodes
 				this._children = value;
 				// A replaced collection is rebound to this node; the old one keeps its parent
 				// link.
-				this._children.OnParentSet(this);
+				this._children.SetParent(this);
 				this.RaisePropertyChanged(() => this.Children);
 			}
 		}
