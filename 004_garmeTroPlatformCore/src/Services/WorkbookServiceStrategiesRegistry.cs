@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using garmeTro.Platform.Core.Strategies;
+using garmeTro.Designer.Core.Utility;
 
 namespace garmeTro.Platform.Core.Services
 {
@@ -15,7 +16,7 @@ namespace garmeTro.Platform.Core.Services
         private readonly IList<ICreateStrategy> _createStrategies = new List<ICreateStrategy>();
                 
       
-        public WorkbookServiceStrategiesRegistry()
+        public WorkbookServiceStrategiesRegistry(IUserIdentityProvider identityProvider)
         {
             // Default save order: raise version, move translations into the root libraries, then
             // stamp the change date.
@@ -25,6 +26,12 @@ namespace garmeTro.Platform.Core.Services
             // The same LocalizedEntitiesStrategy class is registered for load as well, to hand
             // translations back to nodes after reading.
             RegisterLoadStrategy(new LocalizedEntitiesStrategy());
+            // Static names are assigned on load and before saving; the saving user is stamped
+            // as creator and modifier.
+            var staticNames = new EnsureStaticNameStrategy();
+            RegisterLoadStrategy(staticNames);
+            RegisterSaveStrategy(staticNames);
+            RegisterSaveStrategy(new SetCreatorAndModifierUserNamesStrategy(identityProvider));
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ namespace garmeTro.Platform.Core.Strategies
 {
     /// <summary>
     /// Assigns static names to every form and all its descendants, both on load and before saving;
-    /// it is not registered by default.
+    /// WorkbookServiceStrategiesRegistry registers it for both.
     /// </summary>
     public class EnsureStaticNameStrategy : ILoadStrategy, ISaveStrategy
     {

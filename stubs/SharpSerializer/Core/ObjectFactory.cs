@@ -67,12 +67,7 @@ namespace Polenter.Serialization.Core
                 var info = target.GetType().GetProperty(property.Name);
                 if (info == null || !info.CanWrite)
                     continue;
-                var value = CreateObject(property, info.PropertyType);
-                // A null is only written over a value that is there, so setters that refuse null
-                // are not called for nothing.
-                if (value == null && info.GetValue(target, null) == null)
-                    continue;
-                info.SetValue(target, value, null);
+                info.SetValue(target, CreateObject(property, info.PropertyType), null);
             }
         }
 

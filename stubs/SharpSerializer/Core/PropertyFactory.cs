@@ -59,9 +59,13 @@ namespace Polenter.Serialization.Core
             _seen[value] = result;
             if (!type.IsArray)
             {
+                // Properties holding null are not written, so a read object keeps its default there.
                 foreach (var info in _provider.GetProperties(type))
                 {
-                    var child = CreateProperty(info.Name, info.GetValue(value, null));
+                    var propertyValue = info.GetValue(value, null);
+                    if (propertyValue == null)
+                        continue;
+                    var child = CreateProperty(info.Name, propertyValue);
                     child.Parent = result;
                     result.Properties.Add(child);
                 }

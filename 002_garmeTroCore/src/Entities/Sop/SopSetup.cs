@@ -1,4 +1,5 @@
 using garmeTro.Core.Entities.Entities;
+using garmeTro.Core.Entities.Java;
 using garmeTro.Core.Entities.Sop.Collections;
 using garmeTro.Core.Entities.Sop.Entities;
 using garmeTro.Core.Entities.Sop.Localisation;
@@ -304,6 +305,14 @@ namespace garmeTro.Core.Entities.Sop {
             set { _referencedEquipmentTypes = value; }
         }
         #endregion ReferencedEquipmentTypes
+
+        [XmlIgnore]
+        private List<JobInteractionForm> _jobInteractionForms = new List<JobInteractionForm>();
+
+        public List<JobInteractionForm> JobInteractionForms {
+            get { return _jobInteractionForms; }
+            set { _jobInteractionForms = value; }
+        }
 
         #region InspectionInformation
 

@@ -184,8 +184,9 @@ namespace garmeTro.Core.Services
 
         private static void CopyStreamToStream(Stream inputStream, Stream outputStream)
         {
-            // The buffer is capped at 1024 bytes and shrinks for shorter streams.
-            long bufferSize = inputStream.Length < BufferSize ? inputStream.Length : BufferSize;
+            // Zip entry streams may not know their length (sizes written after the data), so the
+            // buffer has a fixed size.
+            long bufferSize = BufferSize;
 
             var buffer = new byte[bufferSize];
             int bytesRead = 0;

@@ -253,7 +253,7 @@ namespace garmeTro.Platform.Win
 
         private static void CopyStream(System.IO.Stream inputStream, System.IO.Stream outputStream)
         {
-            long bufferSize = inputStream.Length < BufferSize ? inputStream.Length : BufferSize;
+            long bufferSize = BufferSize;
 
             var buffer = new byte[bufferSize];
             int bytesRead = 0;

@@ -6,8 +6,8 @@ using garmeTro.Platform.Core.Strategies;
 namespace garmeTro.Designer.Core.Utility
 {
     /// <summary>
-    /// Stamps the saving user as modifier, and as creator only when no creator is set yet; it is
-    /// not registered by default.
+    /// Stamps the saving user as modifier, and as creator only when no creator is set yet;
+    /// WorkbookServiceStrategiesRegistry registers it.
     /// </summary>
     public class SetCreatorAndModifierUserNamesStrategy : ISaveStrategy
     {

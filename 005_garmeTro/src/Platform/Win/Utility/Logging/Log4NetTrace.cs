@@ -21,9 +21,7 @@ namespace garmeTro.Platform.Win.Utility.Logging
             string formatted;
             try
             {
-                // The args are never applied, so "{0}" placeholders stay in the text, and no
-                // FormatException arises here.
-                formatted = tag + ":" + level + ":" + message;
+                formatted = tag + ":" + level + ":" + string.Format(message, args);
                 TraceInternal(level, formatted);
             }
             catch (FormatException)
