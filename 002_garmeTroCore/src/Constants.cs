@@ -25,5 +25,30 @@ namespace garmeTro.Core
         /// Joins finding parts into a single string.
         /// </summary>
         public const string FINDING_SEPARATOR = "/";
+
+        /// <summary>
+        /// Group of the option properties in the property grid.
+        /// </summary>
+        public const string GroupOptions = "Options";
+
+        public static class FileExt
+        {
+            public const string ExcelReport = ".xlsx";
+        }
+
+        /// <summary>
+        /// Where a report template and its mapping are kept: the mapping file is named in the
+        /// report's custom document properties, and both are stored in the workbook's report folder.
+        /// </summary>
+        public static class ExportData
+        {
+            public const string MappingFileName = "docProps/custom.xml";
+            public const string EmbeddedFolderPath = DOX42_REPORTFOLDER;
+        }
+
+        public static class CustomDocumentProperty
+        {
+            public const string TemplateMappingFilename = "TemplateMappingFilename";
+        }
     }
 }

@@ -49,6 +49,10 @@ namespace App2
         /// </summary>
         private IVobMenuViewModel _selectedVob;
 
+        private IDocumentViewModel _activeDocument;
+
+        private garmeTro.Designer.Core.ViewModels.Explore.ExplorerViewModel _explorerViewModel;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="DesignerStateService"/> class.
         /// </summary>
@@ -250,6 +254,60 @@ namespace App2
             set
             {
                 this._selectedVob = value;
+            }
+        }
+        /// <summary>
+        /// Gets a value indicating whether the open workbook's model holds unsaved changes, read
+        /// from the model itself rather than from the IsDirty flag kept here.
+        /// </summary>
+        public bool HasChanges
+        {
+            get
+            {
+                return this.CurrentWorkbook != null && this.CurrentWorkbook.Model.IsDirty;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the document that was activated last; it becomes the scope, and clearing
+        /// it clears the scope when that document was the scope.
+        /// </summary>
+        public IDocumentViewModel ActiveDocument
+        {
+            get
+            {
+                return this._activeDocument;
+            }
+
+            set
+            {
+                var old = this._activeDocument;
+                this._activeDocument = value;
+                if (value != null || this.Scope == old)
+                {
+                    this.Scope = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the explorer that was activated; it becomes the scope in the same way.
+        /// </summary>
+        public garmeTro.Designer.Core.ViewModels.Explore.ExplorerViewModel ExplorerViewModel
+        {
+            get
+            {
+                return this._explorerViewModel;
+            }
+
+            set
+            {
+                var old = this._explorerViewModel;
+                this._explorerViewModel = value;
+                if (value != null || this.Scope == old)
+                {
+                    this.Scope = value;
+                }
             }
         }
         #endregion

@@ -8,13 +8,13 @@ namespace App2
 {
     public interface FactoryRegistryBase
     {
-        INodeViewModel CreateNode(Node node);
+        INodeViewModel CreateNodeViewModel(Node node);
         /// <summary>
-        /// The hints overload passes extra string settings, matching the hints argument of
+        /// The parameters overload passes extra string settings, matching the hints argument of
         /// INodeViewModelFactory.CreateInstance.
         /// </summary>
-        INodeViewModel CreateNode(Node node, IDictionary<string, string> hints);
-        void RegisterFactory(Type nodeType, INodeViewModelFactory factory);
-        void ClearFactories();
+        INodeViewModel CreateNodeViewModel(Node node, IDictionary<string, string> parameters);
+        void Register(Type type, INodeViewModelFactory factory);
+        void Clear();
     }
 }

@@ -30,5 +30,9 @@ namespace App2
         /// Checks whether a command can run, through the service rather than on the command itself.
         /// </summary>
         bool CanExecuteCommand(IMvxCommand command);
+        /// <summary>
+        /// Takes the command out of the menu entry that holds it; false when none holds it.
+        /// </summary>
+        bool RemoveCommand(IMvxCommand command);
     }
 }

@@ -5,6 +5,6 @@ namespace App2
         /// <summary>
         /// Readiness check to make before relying on configuration.
         /// </summary>
-        bool IsReady();
+        bool UpdateDefaultPaths();
     }
 }

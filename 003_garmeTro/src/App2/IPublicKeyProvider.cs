@@ -2,6 +2,6 @@ namespace App2
 {
     public interface IPublicKeyProvider
     {
-        string Localize(string key);
+        string GetPublicKey(string key);
     }
 }

@@ -5,7 +5,8 @@ namespace App2
 {
     public interface IStateService : ICoreStateService
     {
-        void ClearState();
+        void ResetWorkbook();
+        bool IsNewWorkbook { get; }
         IScope Scope { get; set; }
         bool HasChanges { get; }
         /// <summary>
@@ -17,5 +18,7 @@ namespace App2
         IFormMenuViewModel SelectedForm { get; set; }
         IFormMenuViewModel SelectedMandatoryForm { get; set; }
         IVobMenuViewModel SelectedVob { get; set; }
+        IDocumentViewModel ActiveDocument { get; set; }
+        garmeTro.Designer.Core.ViewModels.Explore.ExplorerViewModel ExplorerViewModel { get; set; }
     }
 }

@@ -4,8 +4,8 @@ namespace App2
     {
         bool CanExecute(object parameter);
         void Execute(object parameter);
-        void Apply(object state);
-        void Reset();
+        void Undo(object parameter);
+        void Refresh();
         /// <summary>
         /// Name is settable, so each command instance can carry its own label.
         /// </summary>

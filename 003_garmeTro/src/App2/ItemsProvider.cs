@@ -8,7 +8,7 @@ namespace App2
     /// </summary>
     public class ItemsProvider : IValidationService
     {
-        public IEnumerable<TItem> GetItems<TItem>(Type itemType) where TItem : class, IProvidedItem
+        public IEnumerable<TItem> GetImplementationsOf<TItem>(Type itemType) where TItem : class, ITypeProvider
         {
             return new List<TItem>();
         }

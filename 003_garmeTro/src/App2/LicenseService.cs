@@ -5,13 +5,13 @@ namespace App2
     public interface LicenseService
     {
         /// <summary>
-        /// Try pattern: the bool reports success and files carries the result.
+        /// Try pattern: the bool reports success and feedbackMessages carries the reasons of a failure.
         /// </summary>
-        bool TryGetFiles(out IEnumerable<string> files);
-        bool TryGetFilesIn(string folder, out IEnumerable<string> files);
-        string FormatPath(string path);
-        int FileCount { get; }
-        int FolderCount { get; }
-        int TotalSize { get; }
+        bool TryValidateStoredLicense(out IEnumerable<string> feedbackMessages);
+        bool TryActivate(string license, out IEnumerable<string> feedbackMessages);
+        string GetProductFeature(string settingName);
+        int PrimaryFeatureLimit { get; }
+        int SecondaryFeatureLimit { get; }
+        int TertiaryFeatureLimit { get; }
     }
 }

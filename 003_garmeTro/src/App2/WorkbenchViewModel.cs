@@ -112,12 +112,12 @@ namespace App2
 			// The license is checked a second time after the import dialog, because the user may
 			// close the dialog without adding a valid license. The application is only closed if
 			// licenses are still missing after that second check.
-			if (!_licensingService.LicenseExists(out missingProductIds))
+			if (!_licensingService.TryValidateStoredLicense(out missingProductIds))
 			{
-				_dialogService.ShowModalDialog(new ImportLicenseDialogViewModel(true, _licensingService, _fileDialogService, _fileSystemService));
+				_dialogService.ShowDialog(new ImportLicenseDialogViewModel(true, _licensingService, _fileDialogService, _fileSystemService));
 
 				// still some license are missing -> shutdown the application
-				if (!_licensingService.LicenseExists(out missingProductIds))
+				if (!_licensingService.TryValidateStoredLicense(out missingProductIds))
 				{
 					Close(this);
 				}
@@ -156,7 +156,7 @@ namespace App2
 
 		private void CloseExecute()
 		{
-			_workbookService.Close();
+			_workbookService.ResetWorkbook();
 		}
 
 		private bool CloseCanExecute()
@@ -247,7 +247,7 @@ namespace App2
 				}
 			}
 
-			var result = _fileDialogService.ShowFileOpenDialogBox(EmbeddedStrings.GetString(44825));
+			var result = _fileDialogService.ShowOpenDialog(EmbeddedStrings.GetString(44825));
 			// A null dialog result ends the command, and false means the dialog was cancelled.
 			// Only true loads the chosen file.
 			if (result == null) return;
@@ -299,7 +299,7 @@ namespace App2
 					return;
 				}
 			}
-			var result = _fileDialogService.ShowFileOpenDialogBox(EmbeddedStrings.GetString(44919));
+			var result = _fileDialogService.ShowOpenDialog(EmbeddedStrings.GetString(44919));
 			if (result == null) return;
 			if (result.Value)
 			{
@@ -388,7 +388,7 @@ namespace App2
 		private void ChangeLicenseExecute()
 		{
 
-			_dialogService.ShowModalDialog(new ImportLicenseDialogViewModel(true, _licensingService, _fileDialogService, _fileSystemService));
+			_dialogService.ShowDialog(new ImportLicenseDialogViewModel(true, _licensingService, _fileDialogService, _fileSystemService));
 		}
 
 		private IMvxCommand _saveAsNewWorkbookCommand;
@@ -433,7 +433,7 @@ namespace App2
 			// The save dialog is pre-filled with the current path, which for a new workbook is its
 			// title.
 			_fileDialogService.FileName = _workbookService.CurrentFilePath;
-			bool? dialogResult = _fileDialogService.ShowFileSaveDialogBox(EmbeddedStrings.GetString(44825));
+			bool? dialogResult = _fileDialogService.ShowSaveDialog(EmbeddedStrings.GetString(44825));
 			// A null or false result both mean cancel. The current path changes only when the user
 			// confirms.
 			if (dialogResult.HasValue && dialogResult.Value)
@@ -621,7 +621,7 @@ namespace App2
 
 				var dialog = new YesNoCancelDialogViewModel(messageText, messageCaption);
 
-				_dialogService.ShowModalDialog(dialog);
+				_dialogService.ShowDialog(dialog);
 
 				switch (dialog.Result)
 				{

@@ -200,6 +200,11 @@ namespace App2
 			set { _expandAllCommand.InnerCommand = value; }
 		}
 
+		public bool CanExecuteCommand(IMvxCommand command)
+		{
+			return command != null && command.CanExecute(null);
+		}
+
 		/// <summary>
 		/// Clears the first wrapper whose inner command is this same instance and returns true;
 		/// returns false if none holds it. If one instance was set on several commands, only the

@@ -1,6 +1,5 @@
 using garmeTro.Core.Services;
 using garmeTro.Platform.Core.Services;
-using garmeTro.Core.Extensions;
 using garmeTro.Core.Interfaces;
 namespace App2
 {

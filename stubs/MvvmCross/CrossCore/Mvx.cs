@@ -22,6 +22,11 @@ namespace Cirrious.CrossCore
             Container.RegisterSingleton(constructor);
         }
 
+        public static void RegisterSingleton(Type type, object instance)
+        {
+            Container.RegisterSingleton(type, instance);
+        }
+
         public static void RegisterType<TInterface, TType>() where TInterface : class where TType : class, TInterface
         {
             Container.RegisterType<TInterface, TType>();

@@ -10,19 +10,19 @@ namespace Cirrious.MvvmCross.ViewModels
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
-        protected void RaisePropertyChanged<T>(Expression<Func<T>> property)
+        public void RaisePropertyChanged<T>(Expression<Func<T>> property)
         {
             var body = property.Body as UnaryExpression;
             var member = (MemberExpression)(body != null ? body.Operand : property.Body);
             RaisePropertyChanged(member.Member.Name);
         }
 
-        protected void RaisePropertyChanged(string whichProperty)
+        public void RaisePropertyChanged(string whichProperty)
         {
             RaisePropertyChanged(new PropertyChangedEventArgs(whichProperty));
         }
 
-        protected virtual void RaisePropertyChanged(PropertyChangedEventArgs changedArgs)
+        public virtual void RaisePropertyChanged(PropertyChangedEventArgs changedArgs)
         {
             var handler = PropertyChanged;
             if (handler != null)

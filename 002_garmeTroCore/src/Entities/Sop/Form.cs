@@ -96,6 +96,28 @@ namespace garmeTro.Core.Entities.Sop
 			} 
 		}
 
+		private bool _availableForFormSection;
+
+		/// <summary>
+		/// Whether the form is offered in the form section.
+		/// </summary>
+		public bool AvailableForFormSection
+		{
+			get
+			{
+				return _availableForFormSection;
+			}
+			set
+			{
+				if (_availableForFormSection == value)
+				{
+					return;
+				}
+				_availableForFormSection = value;
+				RaisePropertyChanged(() => AvailableForFormSection);
+			}
+		}
+
 		private FormConcernTypeEnumeration _formConcernType;
 
 		public FormConcernTypeEnumeration FormConcernType

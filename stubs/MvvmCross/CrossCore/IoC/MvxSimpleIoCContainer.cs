@@ -24,6 +24,11 @@ namespace Cirrious.CrossCore.IoC
             _resolvers[typeof(TInterface)] = () => instance;
         }
 
+        public void RegisterSingleton(Type type, object instance)
+        {
+            _resolvers[type] = () => instance;
+        }
+
         public void RegisterSingleton<TInterface>(Func<TInterface> constructor) where TInterface : class
         {
             var lazy = new Lazy<TInterface>(constructor);

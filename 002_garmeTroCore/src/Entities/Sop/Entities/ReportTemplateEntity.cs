@@ -6,6 +6,9 @@ namespace garmeTro.Core.Entities.Sop.Entities
 	/// </summary>
 	public class ReportTemplateEntity : Nodes.Node
 	{
+		public const string ReportFormat1 = "EXCEL";
+		public const string ReportFormat2 = "POWERPOINT";
+
 		string _reportFilePath;
 		string _mappingFilePath;
 		string _reportServerUrl;

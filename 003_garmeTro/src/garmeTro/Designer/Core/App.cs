@@ -24,7 +24,12 @@ namespace garmeTro.Designer.Core
     {
         public override void Initialize()
         {
-            Mvx.RegisterSingleton<IStubResolver>(() => Mvx.IocConstruct<StubResolver>());
+            Mvx.RegisterSingleton<ISopToGarmetroConverter>(() => Mvx.IocConstruct<SopToGarmetroConverter>());
+            Mvx.RegisterSingleton<IPublicKeyProvider>(() => Mvx.IocConstruct<PublicKeyProvider>());
+            Mvx.RegisterSingleton<IPictureService>(() => Mvx.IocConstruct<PictureService>());
+            Mvx.RegisterSingleton<ICommandService>(() => Mvx.IocConstruct<DesignerCommands>());
+            // Each scope (explorer, document) gets its own undo history.
+            Mvx.RegisterType<IUndoRedoService, UndoRedoService>();
             Mvx.RegisterSingleton<LicenseService>(() => Mvx.IocConstruct<LicenseManager>());
             Mvx.RegisterSingleton<IStateService>(() => Mvx.IocConstruct<DesignerStateService>());
             Mvx.RegisterSingleton<ILocalizationService>(() => Mvx.IocConstruct<LocalizationService2>());
@@ -75,9 +80,9 @@ namespace garmeTro.Designer.Core
             // registration replaces the earlier one, so only this one is resolved.
             Mvx.RegisterSingleton<LicenseService>(() => Mvx.IocConstruct<LicenseManager>());
 
-            // Passing the method group builds the registry on first resolve, just as the lambdas
-            // above do.
-            Mvx.RegisterSingleton<IWorkbookServiceStrategiesRegistry>(Mvx.IocConstruct<WorkbookServiceStrategiesRegistry>);
+            // The registry is built on first resolve, just as with the lambdas above; new workbooks
+            // get the default equipment type.
+            Mvx.RegisterSingleton<IWorkbookServiceStrategiesRegistry>(() => Mvx.IocConstruct<WorkbookServiceStrategiesRegistry>().RegisterCreateStrategy(new EnsureDefaultEquipmentStrategy()));
 
             // Only the builder's TextProvider is kept as the singleton. The builder itself is not
             // registered.

@@ -4,6 +4,8 @@ namespace garmeTro.Core.Entities.Sop.Nodes.PrintOptions
     {
         Always,
         Never,
-        Answered
+        Answered,
+        HideGroupAnswers,
+        PrintMustMatchParent
     }
 }

@@ -1,4 +1,3 @@
-using garmeTro.Core.ViewModels.Menu;
 
 namespace garmeTro.Designer.Core.Interfaces
 {

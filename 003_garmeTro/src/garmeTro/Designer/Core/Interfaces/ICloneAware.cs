@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using garmeTro.Core.Interfaces;
-using garmeTro.Core.Services.Serializer;
 
 namespace garmeTro.Designer.Core.Interfaces
 {

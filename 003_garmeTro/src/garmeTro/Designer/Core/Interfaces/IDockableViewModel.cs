@@ -1,4 +1,3 @@
-using garmeTro.Core.ViewModels;
 using garmeTro.Core.Interfaces;
 
 namespace garmeTro.Designer.Core.Interfaces

@@ -1,5 +1,4 @@
 using garmeTro.Core.Interfaces;
-using garmeTro.Core.Services.Serializer;
 
 namespace garmeTro.Designer.Core.Interfaces
 {

@@ -57,23 +57,25 @@ namespace garmeTro.Designer.Core.Platform
                             }
                         }
                         var b = base.TryLoad(viewModelType, parameterValues, savedState, out viewModel);
-                        // The new instance is cached even when base.TryLoad failed.
-                        viewModelsOfType.Add(new ViewModelCacheItem(parameterValues,viewModel));
+                        // Only an instance that loaded is cached.
+                        if (b)
+                            viewModelsOfType.Add(new ViewModelCacheItem(parameterValues,viewModel));
                         return b;
                     }
                     return base.TryLoad(viewModelType, parameterValues, savedState, out viewModel);
                 }
                 bool result = base.TryLoad(viewModelType, parameterValues, savedState, out viewModel);
-                // The first load of a type is cached whatever its lifecycle interface.
-                Cache.Add(viewModelType, new List<ViewModelCacheItem>{new ViewModelCacheItem(parameterValues, viewModel)});
+                // The first successful load of a type is cached whatever its lifecycle interface.
+                if (result)
+                    Cache.Add(viewModelType, new List<ViewModelCacheItem>{new ViewModelCacheItem(parameterValues, viewModel)});
                 return result;
             }
         }
 
         protected virtual bool CanBeReused(IMvxViewModel viewModel, IMvxBundle parameterValues)
         {
-            // Calls the view model's public bool ShouldReuse method; false when it has none.
-            return viewModel.CallBoolBundleMethods("ShouldReuse", parameterValues);
+            // Calls the view model's public bool CanReuse method; false when it has none.
+            return viewModel.CallBoolBundleMethods("CanReuse", parameterValues);
         }
 
         public void Close(IMvxViewModel viewModel)

@@ -2,7 +2,6 @@ using Cirrious.CrossCore;
 using Cirrious.MvvmCross.ViewModels;
 using garmeTro.Core.Interfaces;
 using App2;
-using garmeTro.Platform.Core.Utils;
 
 namespace garmeTro.Designer.Core.Platform
 {

@@ -44,7 +44,7 @@ namespace garmeTro.Designer.Core.ViewModels
 
         private void ExecuteImportCommand()
         {
-            var result = _fileDialogService.ShowDialog("Legacy license|*.lic");
+            var result = _fileDialogService.ShowOpenDialog("Legacy license|*.lic");
             // A null dialog result or false means the user aborted, and the dialog stays open
             // without changes.
             if (result != null)
@@ -55,7 +55,7 @@ namespace garmeTro.Designer.Core.ViewModels
                     IEnumerable<string> errors;
                     // On validation failure the errors are shown and the dialog stays open so the
                     // user can pick another file.
-                    if (!_licenseContainer.Validate(license, out errors))
+                    if (!_licenseContainer.TryActivate(license, out errors))
                     {
                         Errors = errors;
                         return;

@@ -4,8 +4,6 @@ using garmeTro.Core.Entities.Sop.Localisation;
 using garmeTro.Core.Entities.Sop.Nodes;
 using garmeTro.Core.Interfaces;
 using garmeTro.Designer.Core.Interfaces;
-using garmeTro.Designer.Core.Localisation;
-using garmeTro.Designer.Core.UndoRedo.Base;
 
 namespace garmeTro.Designer.Core.ViewModels.Core
 {

@@ -12,6 +12,11 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
         private readonly string imagePath;
         private readonly IMvxCommand command;
         private readonly bool isSeparator;
+        public ContextMenuItem(string title, string imagePath, IMvxCommand command)
+            : this(title, imagePath, command, false)
+        {
+        }
+
         public ContextMenuItem(string title, string imagePath, IMvxCommand command, bool isSeparator)
         {
             this.title = title;

@@ -320,7 +320,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                         return;
                     }
 
-                    var formsLimit = _licenseService.MaxFormsInWorkbook;
+                    var formsLimit = _licenseService.PrimaryFeatureLimit;
                     // A limit of zero or less means no limit is enforced; otherwise the count
                     // shown in the explorer is compared, so creation is refused once the count
                     // reaches the limit.
@@ -392,7 +392,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                        MessageBoxService.ShowInfoBox(Resources.Warning_title, Resources.NoWbLoaded);
                        return;
                    }
-                   var vobsLimit = _licenseService.MaxVobsInWorkbook;
+                   var vobsLimit = _licenseService.SecondaryFeatureLimit;
                     if (vobsLimit > 0)
                    {
                        if (AvailableVobs.Count >= vobsLimit)

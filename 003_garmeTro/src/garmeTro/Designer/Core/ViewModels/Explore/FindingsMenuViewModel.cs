@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using System.Text;
 using App2;
-using garmeTro.Core.CommandWorks;
 using garmeTro.Core.Entities.Sop;
-using garmeTro.Core.Entities.Sop.LocalizedXml;
 using garmeTro.Core.Interfaces;
 using garmeTro.Designer.Core.Interfaces;
 using garmeTro.Designer.Core.ViewModels.Designer.Forms;
-using garmeTro.Designer.Core.ViewModels.Tools;
 using Cirrious.CrossCore.Platform;
 using Cirrious.MvvmCross.ViewModels;
 

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using App2;
-using Cirrious.CrossCore.Localization;
 using Cirrious.MvvmCross.Localization;
 using Cirrious.MvvmCross.ViewModels;
 using garmeTro.Core.Entities;
-using garmeTro.Core.Entities.Security;
 using garmeTro.Core.Entities.Sop;
 using garmeTro.Core.Entities.Sop.Nodes;
 using garmeTro.Core.Entities.Sop.Nodes.PrintOptions;
@@ -44,7 +42,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                 var oldValue = Node.FormConcernType;
                 // The setter never assigns Node itself; the change happens only through this
                 // command's do action, so every edit goes through the undo service.
-                UndoRedoService.Add(new RelayCommand(
+                UndoRedoService.ExecuteCommand(new RelayCommand(
                     "EditFormCommand",
                     cp => Node.FormConcernType = value,
                     cp => Node.FormConcernType = oldValue,
@@ -61,7 +59,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                 if (Node.RenderType == value) return;
 
                 var oldValue = Node.RenderType;
-                UndoRedoService.Add(new RelayCommand(
+                UndoRedoService.ExecuteCommand(new RelayCommand(
                     "EditFormCommand",
                     cp => Node.RenderType = value,
                     cp => Node.RenderType = oldValue,
@@ -78,7 +76,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                 if (Node.Name == value) return;
 
                 var oldValue = Node.Name;
-                UndoRedoService.Add(new RelayCommand(
+                UndoRedoService.ExecuteCommand(new RelayCommand(
                     "EditFormCommand",
                     cp => Node.Name = value,
                     cp => Node.Name = oldValue,

@@ -38,12 +38,12 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                     return;
                 var oldValue = base.Title;
                 // The redo delegate sets the new title and the undo delegate restores the one
-                // captured just above. Running it through TryRedo also records the step for undo.
+                // captured just above. Running it through ExecuteCommand also records the step for undo.
                 var action = new RelayCommand("Title text change",
                     p => base.Title = value, p => base.Title = oldValue, null);
                 // With no undo service the edit is applied directly and cannot be undone.
                 if (undoRedoService != null)
-                    undoRedoService.TryRedo(action, null);
+                    undoRedoService.ExecuteCommand(action, null);
                 else
                     base.Title = value;
             }
@@ -61,7 +61,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                 var action = new RelayCommand("Title text change",
                     p => base.Description = value, p => base.Description = oldValue, null);
                 if (undoRedoService != null)
-                    undoRedoService.TryRedo(action, null);
+                    undoRedoService.ExecuteCommand(action, null);
                 else
                     base.Description = value;
             }

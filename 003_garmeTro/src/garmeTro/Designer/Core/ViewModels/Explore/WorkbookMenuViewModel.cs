@@ -72,7 +72,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                 }, null);
                 // The service runs the do-action immediately and records the command for undo and
                 // redo.
-                UndoRedoService.ExecuteAndStore(command, null);
+                UndoRedoService.ExecuteCommand(command, null);
                 // Raised only after the command has run, so bindings read the new value.
                 RaisePropertyChanged(() => Title);
             }
@@ -101,7 +101,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                 {
                     Node.SopSettings.Description = oldDescription;
                 }, null);
-                UndoRedoService.ExecuteAndStore(command, null);
+                UndoRedoService.ExecuteCommand(command, null);
                 RaisePropertyChanged(() => Description);
             }
         }
@@ -140,7 +140,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                 {
                     Node.SopSettings.SopVersion = oldVersion.ToString();
                 }, null);
-                UndoRedoService.ExecuteAndStore(command, null);
+                UndoRedoService.ExecuteCommand(command, null);
             }
         }
 
@@ -172,7 +172,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                 {
                     Node.SopSettings.CreationDate = oldValue;
                 }, null);
-                UndoRedoService.ExecuteAndStore(command, null);
+                UndoRedoService.ExecuteCommand(command, null);
                 RaisePropertyChanged(() => CreationDate);
             }
         }
@@ -199,7 +199,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                 {
                     Node.SopSettings.UpdateDate = oldValue;
                 }, null);
-                UndoRedoService.ExecuteAndStore(command, null);
+                UndoRedoService.ExecuteCommand(command, null);
                 RaisePropertyChanged(() => UpdateDate);
             }
         }
@@ -270,7 +270,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                 {
                     Node.SopSettings.ServerUrl = oldValue;
                 }, null);
-                UndoRedoService.ExecuteAndStore(command, null);
+                UndoRedoService.ExecuteCommand(command, null);
                 RaisePropertyChanged(() => ServerUrl);
             }
         }

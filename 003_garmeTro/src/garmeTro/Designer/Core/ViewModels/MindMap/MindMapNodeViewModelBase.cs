@@ -550,7 +550,7 @@ namespace garmeTro.Designer.Core.ViewModels.MindMap
                 GroupName = "Design",
                 IsExpanded = false,
 
-                IsReadonly = this.Node.GetPath().Reverse().Skip(1).All(c => c.PrintOption != PrintOptionEnumerable.PrintMustMatchParent),
+                IsReadonly = this.Node.GetPath().Reverse<Node>().Skip(1).All(c => c.PrintOption != PrintOptionEnumerable.PrintMustMatchParent),
 
                 OrderIndex = 20,
                 PropertyType = typeof(PrintOptionEnumerable)

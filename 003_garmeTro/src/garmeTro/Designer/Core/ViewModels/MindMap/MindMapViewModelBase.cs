@@ -131,7 +131,7 @@ namespace garmeTro.Designer.Core.ViewModels.MindMap
       c.AddCommand(new RelayCommand(EmbeddedStrings.GetString(3936), o => OnAutoFit(), o => OnAutoFit(), null));
       // The whole composite goes in as one undo action, so a single undo restores every node's
       // visibility.
-      UndoRedoService.AddAction(c, null);
+      UndoRedoService.ExecuteCommand(c, null);
     }
 
     private IMvxCommand _collapseToSecondCommand;
@@ -153,7 +153,7 @@ namespace garmeTro.Designer.Core.ViewModels.MindMap
       foreach (var node in RootNode.ChildViewModels)
         c.AddCommand(CollapseChildren(node.ChildViewModels));
       c.AddCommand(new RelayCommand(EmbeddedStrings.GetString(3936), o => OnAutoFit(), o => OnAutoFit(), null));
-      UndoRedoService.AddAction(c, null);
+      UndoRedoService.ExecuteCommand(c, null);
     }
 
     private IMvxCommand _expandAllCommand;
@@ -176,7 +176,7 @@ namespace garmeTro.Designer.Core.ViewModels.MindMap
       foreach (var node in RootNode.GetDescendants())
         c.AddCommand(ExpandChildren(node.ChildViewModels));
       c.AddCommand(new RelayCommand(EmbeddedStrings.GetString(3936), o => OnAutoFit(), o => OnAutoFit(), null));
-      UndoRedoService.AddAction(c, null);
+      UndoRedoService.ExecuteCommand(c, null);
     }
 
     /// <summary>
@@ -230,9 +230,9 @@ namespace garmeTro.Designer.Core.ViewModels.MindMap
 
     public override void Close()
     {
-      var canDetachCollapseToFirst = _commandService.DetachCommand(CollapseToFirstCommand);
-      var canDetachCollapseToSecond = _commandService.DetachCommand(CollapseToSecondCommand);
-      var canDetachExpandAll = _commandService.DetachCommand(ExpandAllCommand);
+      var canDetachCollapseToFirst = _commandService.RemoveCommand(CollapseToFirstCommand);
+      var canDetachCollapseToSecond = _commandService.RemoveCommand(CollapseToSecondCommand);
+      var canDetachExpandAll = _commandService.RemoveCommand(ExpandAllCommand);
       base.Close();
     }
 

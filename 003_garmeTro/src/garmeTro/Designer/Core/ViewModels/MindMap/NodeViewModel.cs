@@ -88,15 +88,15 @@ namespace garmeTro.Designer.Core.ViewModels.MindMap
 
                 foreach (var childNode in this.Node.Children)
                 {
-                    this.ChildViewModels.Add(factory.GetViewModel(childNode));
+                    this.ChildViewModels.Add(factory.CreateNodeViewModel(childNode));
                 }
             }
 
             // Detaching before attaching keeps exactly one handler subscribed. Hooking only after
             // the child loop means the initial adds in the constructor do not trigger Initialize
             // and index updates once per child.
-            this.ChildViewModels.CollectionChanged -= this.ChildViewModelsOnCollectionChanged;
-            this.ChildViewModels.CollectionChanged += this.ChildViewModelsOnCollectionChanged;
+            this.childViewModels.CollectionChanged -= this.ChildViewModelsOnCollectionChanged;
+            this.childViewModels.CollectionChanged += this.ChildViewModelsOnCollectionChanged;
             // Same detach-then-attach pattern, so a node never gets UpdateNodeIndex called twice
             // for one answer change.
             this.Node.AnswerChanged -= this.Node_AnswerChanged;
@@ -432,10 +432,10 @@ namespace garmeTro.Designer.Core.ViewModels.MindMap
             Root.Node.UpdateReferences();
             nodeViewModel.Node.UpdateReferences();
 
-            var processors = this.ValidationService.GetAllChildrenAddEvents<INodeRule>(this.Node.GetType());
+            var processors = this.ValidationService.GetImplementationsOf<INodeRule>(this.Node.GetType());
             foreach (var processValidator in processors)
             {
-                processValidator.ValidateAddingChild(this.Node, nodeViewModel.Node);
+                processValidator.Link(this.Node, nodeViewModel.Node);
             }
 
             this.Node.Children.Add(nodeViewModel.Node);

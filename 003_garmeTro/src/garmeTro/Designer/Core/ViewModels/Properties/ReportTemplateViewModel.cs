@@ -6,12 +6,12 @@ namespace garmeTro.Designer.Core.ViewModels.Properties
     using System.Linq;
 
     using App2;
+    using garmeTro.Core;
     using Cirrious.MvvmCross.ViewModels;
     using garmeTro.Core.Entities.Sop.Entities;
     using garmeTro.Core.Interfaces;
     using garmeTro.Core.Services;
     using garmeTro.Designer.Core.Interfaces;
-    using garmeTro.Designer.Core.Unity;
     using garmeTro.Designer.Core.ViewModels.Explore;
     using garmeTro.Platform.Core.Interfaces;
     using garmeTro.Platform.Core.Utility;
@@ -249,7 +249,7 @@ namespace garmeTro.Designer.Core.ViewModels.Properties
                     var action = new RelayCommand("ReportServerUrl", o => template.ReportServerUrl = value, o => template.ReportServerUrl = oldValue, null);
                     // The setter never assigns the template directly. The new value only reaches
                     // the entity through the action handed to the undo service.
-                    this.undoRedoService.Do(action, null);
+                    this.undoRedoService.ExecuteCommand(action, null);
                     // Raised after the action so that bindings read the updated value.
                     this.RaisePropertyChanged(() => this.ReportServerUrl);
                 }
@@ -339,7 +339,7 @@ namespace garmeTro.Designer.Core.ViewModels.Properties
                 {
                     var oldValue = this.GetReportFormat(this.settings);
                     var action = new RelayCommand("AccessReportFormat", o => template.ReportFormat = value.Format, o => template.ReportFormat = oldValue.Format, null);
-                    this.undoRedoService.Do(action, null);
+                    this.undoRedoService.ExecuteCommand(action, null);
                     this.RaisePropertyChanged(() => this.ReportFormat);
                 }
             }
@@ -370,7 +370,7 @@ namespace garmeTro.Designer.Core.ViewModels.Properties
                 {
                     var oldValue = template.ReportRecipients;
                     var action = new RelayCommand("ReportRecipients", o => template.ReportRecipients = value, o => template.ReportRecipients = oldValue, null);
-                    this.undoRedoService.Do(action, null);
+                    this.undoRedoService.ExecuteCommand(action, null);
                     this.RaisePropertyChanged(() => this.ReportRecipients);
                 }
             }
@@ -468,7 +468,7 @@ namespace garmeTro.Designer.Core.ViewModels.Properties
 
         private void SetReportTemplateCommand_Execute()
         {
-            bool? dialogResult = this.fileDialog.ShowOpenFileDialog("Excel Reports|*" + Constants.FileExt.ExcelReport + "|All Files|*.*");
+            bool? dialogResult = this.fileDialog.ShowOpenDialog("Excel Reports|*" + Constants.FileExt.ExcelReport + "|All Files|*.*");
             if (dialogResult.HasValue && dialogResult.Value)
             {
                 var filePath = this.fileDialog.FileName;
@@ -610,9 +610,9 @@ namespace garmeTro.Designer.Core.ViewModels.Properties
             // reference.
             var reportFile = workbookAccess.GetFilePath(this.settings.ReportTemplate.ReportFilePath);
             var mappingFile = workbookAccess.GetFilePath(this.settings.ReportTemplate.MappingFilePath);
-            this.clipboardService.SetFileDropList(reportFile, mappingFile);
+            this.clipboardService.SetFilters(new[] { reportFile, mappingFile });
             // Runs after the clipboard holds both files.
-            this.configurator.Configure();
+            this.configurator.UpdateDefaultPaths();
         }
 
         #endregion

@@ -1,20 +1,13 @@
 using Cirrious.MvvmCross.Plugins.Messenger;
 
 using garmeTro.Core.Entities.Sop.Nodes;
-using garmeTro.Core.Resources;
-using garmeTro.Core.Services.UndoRedo;
-using garmeTro.Designer.Core.Services.Command;
 using garmeTro.Designer.Core.Services.FieldTypes;
-using garmeTro.Designer.Core.Services.Printing;
-using garmeTro.Designer.Core.ViewModels.Files;
 using garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels;
-using garmeTro.Designer.Core.ViewModels.Forms.PrintPreview;
 using garmeTro.Designer.Core.ViewModels.MindMap;
 using garmeTro.Designer.Core.ViewModels.MindMap.Source;
-using garmeTro.Platform.Core.Messages.Dialogs;
 using garmeTro.Platform.Core.Messages;
 
-using Support;
+using App2;
 
 namespace garmeTro.Designer.Core.ViewModels.Designer.Forms
 {

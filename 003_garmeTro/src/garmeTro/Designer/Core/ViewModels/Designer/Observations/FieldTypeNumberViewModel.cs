@@ -10,7 +10,7 @@ namespace garmeTro.Designer.Core.ViewModels.Designer.Observations
 
     public class FieldTypeNumberViewModel : OpenQuestionFieldTypeViewModelBase<FieldTypeNumber>
     {
-        public FieldTypeNumberViewModel(Forms.NodeViewModels.IQuestionNodeViewModel viewModel, Services.FieldTypes.IFieldTypeViewModelRegistry registry)
+        public FieldTypeNumberViewModel(ViewModels.Forms.NodeViewModels.IQuestionNodeViewModel viewModel, Services.FieldTypes.IFieldTypeViewModelRegistry registry)
             : base(viewModel, registry)
         {
         }
@@ -50,7 +50,7 @@ namespace garmeTro.Designer.Core.ViewModels.Designer.Observations
                             },
                             null);
 
-                UndoRedoService.AddUndo(ureCommand, null);
+                UndoRedoService.ExecuteCommand(ureCommand, null);
             }
         }
 

@@ -35,7 +35,7 @@ namespace garmeTro.Designer.Core.ViewModels.Designer.Observations
             {
                 // GetPath lists the nodes from the root down to this one; reversing it and
                 // skipping one leaves only the ancestors.
-                IEnumerable<Node> parents = _node.GetPath().Reverse().Skip(1);
+                IEnumerable<Node> parents = _node.GetPath().Reverse<Node>().Skip(1);
                 // A Never setting on any ancestor disables this node's option, whatever value it
                 // holds itself.
                 return !parents.Any(p => p.PrintOption == PrintOptionEnumerable.Never);

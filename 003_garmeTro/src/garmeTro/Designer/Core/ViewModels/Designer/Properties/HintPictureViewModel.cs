@@ -112,7 +112,7 @@ namespace garmeTro.Designer.Core.ViewModels.Designer.Properties {
 		/// null here.
 		/// </summary>
 		private void PreviewCompression() {
-			PreviewData = PictureService.Compress(TempPicture.Data, GetCompressionValue(Compression));
+			PreviewData = PictureService.Transform(TempPicture.Data, GetCompressionValue(Compression));
 		}
 
 		private void OnClose() {
@@ -120,11 +120,11 @@ namespace garmeTro.Designer.Core.ViewModels.Designer.Properties {
 		}
 
 		/// <summary>
-		/// The stored data is compressed a second time, at the chosen level, on top of the High
+		/// The stored data is compressed a second time, at the chosen level, on top of the Large
 		/// pass from import, so the result can differ from the preview.
 		/// </summary>
 		private void OnAdd() {
-			TempPicture.Data = PictureService.Compress(TempPicture.Data, GetCompressionValue(Compression));
+			TempPicture.Data = PictureService.Transform(TempPicture.Data, GetCompressionValue(Compression));
 			TempPicture.Title = Name;
 			TempPicture.Compression = Compression;
 			HintPicture = TempPicture;
@@ -140,20 +140,20 @@ namespace garmeTro.Designer.Core.ViewModels.Designer.Properties {
 		}
 
 		private void OnOpen() {
-			var success = FileDialogService.ShowOpenFiles("Texts/Designer/Operations/Properties/SelectImages");
+			var success = FileDialogService.ShowOpenDialog("Texts/Designer/Operations/Properties/SelectImages");
 			if (success == true) {
 				var path = FileDialogService.FileName;
-				var bytes = PictureService.Open(path);
-				// Every import is first compressed at the High value (450), and the thumbnail is
+				var bytes = PictureService.ReadAllBytes(path);
+				// Every import is first compressed at the Large value (450), and the thumbnail is
 				// made from that result, not from the raw file.
-				var imageData = PictureService.Compress(bytes, GetCompressionValue(CompressionLevel.High));
+				var imageData = PictureService.Transform(bytes, GetCompressionValue(CompressionLevel.Large));
 				var fileSystemService = Mvx.Resolve<IFileSystemService>();
 				Name = fileSystemService.GetFileName(path);
 				// Setting TempPicture already refreshes the preview, so the preview is computed
 				// twice on each import.
 				TempPicture = new HintPicture {
 					Data = imageData,
-					ThumbData = PictureService.GetThumbImage(imageData),
+					ThumbData = PictureService.Transform(imageData),
 					FileName = Name,
 					Extension = fileSystemService.GetFileExtension(path)
 				};
@@ -170,11 +170,11 @@ namespace garmeTro.Designer.Core.ViewModels.Designer.Properties {
 		}
 
 		/// <summary>
-		/// Unknown levels, including High, fall through to 450; Low gives 150 and Medium 300.
+		/// Unknown levels, including Large, fall through to 450; Small gives 150 and Medium 300.
 		/// </summary>
 		private static int GetCompressionValue(CompressionLevel paramter) {
 			switch (paramter) {
-			case CompressionLevel.Low:
+			case CompressionLevel.Small:
 				return 150;
 			case CompressionLevel.Medium:
 				return 300;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using garmeTro.Core.Entities.Sop.Nodes;
 using garmeTro.Designer.Core.Interfaces;
 using garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels;
@@ -11,5 +12,12 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.Factories
     /// </summary>
     public class GroupNodeViewModelFactory : INodeViewModelFactory
     {
+        /// <summary>
+        /// The node must be a Group; the hints are ignored.
+        /// </summary>
+        public NodeViewModel CreateInstance(Node node, IDictionary<string, string> hints)
+        {
+            return new GroupNodeViewModel((Group)node);
+        }
     }
 }

@@ -4,15 +4,13 @@ using System.Linq;
 
 using garmeTro.Core.Entities.Sop;
 using garmeTro.Core.Entities.Sop.Nodes;
-using garmeTro.Core.Enums;
 using garmeTro.Core.Interfaces;
 using garmeTro.Core.Presentation.PropertyGrid;
-using garmeTro.Core.Services.UndoRedo;
 using garmeTro.Designer.Core.Services.FieldTypes;
 using garmeTro.Designer.Core.ViewModels.Core;
 using garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels;
 
-using Support;
+using App2;
 
 namespace garmeTro.Designer.Core.ViewModels.Forms.FieldTypes
 {

@@ -77,7 +77,7 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.FieldTypes
 
 				// The composite is handed to the undo service only after all steps are added;
 				// whether it runs here depends on that service.
-				UndoRedoService.AddUndo(changeCommand, null);
+				UndoRedoService.ExecuteCommand(changeCommand, null);
 			}
 		}
 
@@ -172,10 +172,10 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.FieldTypes
 		{
 		}
 		/// <summary>
-		/// Write-only typed entry point that routes through Current, so typed assignments get the
+		/// Typed entry point that routes through Current, so typed assignments get the
 		/// same undo handling.
 		/// </summary>
-		public TFieldType TypedFieldType { set { Current = value; } }
+		public TFieldType TypedFieldType { get { return (TFieldType)Current; } set { Current = value; } }
 
 	}
 

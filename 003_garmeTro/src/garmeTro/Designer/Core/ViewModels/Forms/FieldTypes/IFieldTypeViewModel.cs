@@ -1,7 +1,5 @@
-using garmeTro.Designer.Core.Services.Forms;
 using App2;
 using garmeTro.Core.Entities.Sop.Nodes;
-using garmeTro.Core.Services.Forms.FieldTypes;
 using garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels;
 using garmeTro.Designer.Core.ViewModels.MindMap;
 

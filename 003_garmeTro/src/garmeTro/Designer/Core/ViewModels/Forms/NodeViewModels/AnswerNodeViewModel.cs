@@ -79,7 +79,7 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels
                         null);
                     // The change is applied only through the undo service, which also makes it
                     // undoable.
-                    UndoRedoService.Execute(action, null);
+                    UndoRedoService.ExecuteCommand(action, null);
                 }
             }
         }
@@ -104,7 +104,7 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels
                         (o) => ObservationDetail.PriorityFactor = value,
                         (o) => ObservationDetail.PriorityFactor = oldValue,
                         null);
-                    UndoRedoService.Execute(action, null);
+                    UndoRedoService.ExecuteCommand(action, null);
                 }
             }
         }
@@ -127,7 +127,7 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels
                         (o) => ObservationDetail.Rating = value,
                         (o) => ObservationDetail.Rating = oldValue,
                         null);
-                    UndoRedoService.Execute(action, null);
+                    UndoRedoService.ExecuteCommand(action, null);
                 }
             }
         }

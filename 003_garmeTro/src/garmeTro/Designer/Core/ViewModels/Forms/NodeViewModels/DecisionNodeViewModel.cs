@@ -19,5 +19,13 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels
                 throw new InvalidOperationException($"Not supported node type {node.GetType().FullName} for view model {this.GetType().FullName} ");
             }
         }
+
+        /// <summary>
+        /// Decisions may hold only questions.
+        /// </summary>
+        public override Type[] GetValidChildTypes()
+        {
+            return new Type[] { typeof(Observation) };
+        }
     }
 }

@@ -11,6 +11,8 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels
 {
     public class FormNodeViewModel : LocalizedFormViewModel
     {
+        private static readonly LocalizedStrings LocalizedStringProvider = new LocalizedStrings();
+
         public FormNodeViewModel(Form node)
             : base(node)
         {
@@ -37,7 +39,7 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels
 
                 // The node is changed only through the command, so every edit to this property can
                 // be undone and redone.
-                UndoRedoService.ExecuteCommandAsync(command);
+                UndoRedoService.ExecuteCommand(command, null);
 
             }
         }
@@ -60,7 +62,7 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels
                         ((LocalizedForm) Node).RenderType = oldValue;
                     }, null);
 
-                UndoRedoService.ExecuteCommandAsync(command);
+                UndoRedoService.ExecuteCommand(command, null);
 
             }
         }

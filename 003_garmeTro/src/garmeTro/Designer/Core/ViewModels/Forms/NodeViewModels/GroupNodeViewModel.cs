@@ -22,5 +22,13 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels
             // The facade is built only after the type check passes, so it always wraps a Group.
             _printOptionEnumerableFacade = new PrintOptionEnumerableFacade(node);
         }
+
+        /// <summary>
+        /// Groups may hold only questions.
+        /// </summary>
+        public override Type[] GetValidChildTypes()
+        {
+            return new Type[] { typeof(Observation) };
+        }
     }
 }

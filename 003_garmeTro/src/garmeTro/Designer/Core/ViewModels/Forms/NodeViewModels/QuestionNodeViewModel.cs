@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using App2;
+using garmeTro.Core;
 using garmeTro.Core.Entities.Sop.Nodes;
-using garmeTro.Designer.Core.Annotations;
 using garmeTro.Designer.Core.Interfaces;
 using garmeTro.Designer.Core.Services;
 using garmeTro.Designer.Core.Services.FieldTypes;
-using garmeTro.Designer.Core.Services.Internal;
-using garmeTro.Designer.Core.Services.StateServices;
 using garmeTro.Designer.Core.ViewModels.Core;
 using garmeTro.Designer.Core.ViewModels.Forms.FieldTypes;
 using garmeTro.Designer.Core.ViewModels.MindMap;
@@ -27,7 +25,7 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels
 
         public QuestionNodeViewModel(LocalizedNode node, IStateService stateService,
             IFieldTypeViewModelRegistry fieldTypeViewModelRegistry)
-            : base(node, useProperties: true)
+            : base(node, createChildViewModels: true)
         {
             _stateService = stateService;
             _fieldTypeViewModelRegistry = fieldTypeViewModelRegistry;
@@ -64,7 +62,7 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels
                 var action = new RelayCommand("IsMandatory",
                     o => Observation.IsMandatory = value,
                     o => Observation.IsMandatory = oldValue, null);
-                UndoRedoService.AddUndoAction(action, null);
+                UndoRedoService.ExecuteCommand(action, null);
             }
         }
 
@@ -83,7 +81,7 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels
                 var action = new RelayCommand("IsMandatory",
                     o => Observation.IsReadOnly = value,
                     o => Observation.IsReadOnly = oldValue, null);
-                UndoRedoService.AddUndoAction(action, null);
+                UndoRedoService.ExecuteCommand(action, null);
             }
         }
 

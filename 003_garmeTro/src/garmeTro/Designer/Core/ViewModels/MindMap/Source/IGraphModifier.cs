@@ -1,4 +1,3 @@
-using garmeTro.Core.Entities.Sop.Links;
 using garmeTro.Designer.Core.Interfaces;
 using App2;
 using garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels;

@@ -45,7 +45,7 @@ namespace garmeTro.Designer.Core.ViewModels.Observations.NodeViewModels
                 var command = new RelayCommand(EmbeddedStrings.GetString(1773), obj => VobDetail.LikelihoodToFail = value, obj => VobDetail.LikelihoodToFail = oldValue, null);
                 // The setter never writes the node itself; the new value is applied only through
                 // the recorded command.
-                UndoRedoService.RecordUndoCommand(command);
+                UndoRedoService.ExecuteCommand(command, null);
             }
         }
 
@@ -63,7 +63,7 @@ namespace garmeTro.Designer.Core.ViewModels.Observations.NodeViewModels
                     return;
                 var oldValue = VobDetail.PriorityFactor;
                 var command = new RelayCommand(EmbeddedStrings.GetString(1773), obj => VobDetail.PriorityFactor = value, obj => VobDetail.PriorityFactor = oldValue, null);
-                UndoRedoService.RecordUndoCommand(command);
+                UndoRedoService.ExecuteCommand(command, null);
             }
         }
 

@@ -25,8 +25,8 @@ namespace garmeTro.Designer.Core.ViewModels.Designer.Forms.NodeViewModels
         /// </summary>
         public ObservationDetailPrintOptionEnumerable PrintOption
         {
-            get { return _node.PrintOption; }
-            set { _node.PrintOption = value; }
+            get { return (ObservationDetailPrintOptionEnumerable)_node.PrintOption; }
+            set { _node.PrintOption = (PrintOptionEnumerable)value; }
         }
 
         /// <summary>
