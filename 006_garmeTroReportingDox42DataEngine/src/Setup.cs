@@ -9,7 +9,6 @@ using garmeTro.Platform.Core.Services.State;
 using garmeTro.Platform.Core.Services.Settings;
 
 using garmeTro.Platform.Win;
-using garmeTro.Platform.Win.Services;
 using garmeTro.Platform.Win.Utility.Logging;
 
 using Cirrious.CrossCore.Platform;
@@ -59,6 +58,7 @@ namespace garmeTro.Reporting.Dox42.DataEngine
 
             Mvx.RegisterSingleton<ICoreStateService>(Mvx.IocConstruct<CoreStateService>());
 
+            Mvx.RegisterSingleton<IUserIdentityProvider>(Mvx.IocConstruct<UserIdentityProvier>);
             Mvx.RegisterSingleton<IWorkbookService>(Mvx.IocConstruct<WorkbookService>);
             Mvx.RegisterSingleton<IWorkbookServiceStrategiesRegistry>(Mvx.IocConstruct<WorkbookServiceStrategiesRegistry>);
 

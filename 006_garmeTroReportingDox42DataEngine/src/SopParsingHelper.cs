@@ -4,8 +4,7 @@ using System.Data;
 using System.Linq;
 using garmeTro.Core.Entities.Sop;
 using garmeTro.Core.Entities.Sop.Nodes;
-using garmeTro.Core.Entities.Sop.Nodes.EntityExtensions;
-using garmeTro.Core.Log;
+using PrintOptions = garmeTro.Core.Entities.Sop.Nodes.PrintOptions;
 using garmeTro.Reporting.Dox42.DataEngine.Strategies;
 
 namespace garmeTro.Reporting.Dox42.DataEngine
@@ -74,14 +73,14 @@ namespace garmeTro.Reporting.Dox42.DataEngine
             // Any print option other than these two yields an empty title.
             switch (node.PrintOption)
             {
-                case PrintOptions.PrintOptionEnumerable.AlwaysPrint:
+                case PrintOptions.PrintOptionEnumerable.Always:
                     title = node.GetLocalizedString(TableFields.Title);
                     break;
-                case PrintOptions.PrintOptionEnumerable.Automatic:
+                case PrintOptions.PrintOptionEnumerable.Answered:
                
                     var descendants = node.GetDescendants()
                     .OfType<ObservationDetail>().ToList();
-                    // Automatic prints the title only when at least one detail below the node is
+                    // Answered prints the title only when at least one detail below the node is
                     // answered.
                     if(descendants.Any(x => x.IsAnswered()))
                         title = node.GetLocalizedString(TableFields.Title);
@@ -186,6 +185,7 @@ namespace garmeTro.Reporting.Dox42.DataEngine
                     if (dt.Columns.Contains(title)) continue;
                     dt.Columns.Add(title);
                     row[title] = o.Id;
+                    title = GetFullPath(o);
                 }
 
                 // A duplicate path gets the id appended so the Add call below does not throw.

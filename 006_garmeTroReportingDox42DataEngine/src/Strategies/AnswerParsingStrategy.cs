@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using garmeTro.Core.Entities.Sop;
 using garmeTro.Core.Entities.Sop.Nodes;
+using PrintOptions = garmeTro.Core.Entities.Sop.Nodes.PrintOptions;
 using garmeTro.Core.Services;
 using garmeTro.Platform.Core.Interfaces;
 using Observation = garmeTro.Core.Entities.Sop.Nodes.Observation;
@@ -135,7 +136,7 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
             if (observationDetail.PrintOption == PrintOptions.PrintOptionEnumerable.Always)
                 return true;
 
-            if (observationDetail.PrintOption == PrintOptions.PrintOptionEnumerable.IfUsed &&
+            if (observationDetail.PrintOption == PrintOptions.PrintOptionEnumerable.Answered &&
                 observationDetail.IsAnswered())
                 return true;
 

@@ -4,7 +4,7 @@ using System.Data;
 using System.Linq;
 using garmeTro.Core.Entities.Sop;
 using garmeTro.Core.Entities.Sop.Nodes;
-using garmeTro.Core.Entities.Sop.Nodes.EntityExtensions;
+using PrintOptions = garmeTro.Core.Entities.Sop.Nodes.PrintOptions;
 using garmeTro.Platform.Core.Interfaces;
 
 namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
@@ -42,11 +42,11 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
                     dt.Rows.Add(row);
             }
 
-            // The "Other" row uses the empty Guid and Automatic print option and is always last.
+            // The "Other" row uses the empty Guid and Answered print option and is always last.
             var otherRow = dt.NewRow();
             otherRow[TableFields.Id] = default(Guid);
             otherRow[TableFields.Title] = "Other";
-            otherRow[TableFields.PrintOption] = PrintOptions.PrintOptionEnumerable.Automatic;
+            otherRow[TableFields.PrintOption] = PrintOptions.PrintOptionEnumerable.Answered;
             dt.Rows.Add(otherRow);
 
             return dt;

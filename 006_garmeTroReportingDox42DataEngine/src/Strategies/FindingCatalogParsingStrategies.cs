@@ -1,7 +1,6 @@
 using System.Data;
 using garmeTro.Core.Entities.Sop;
 using garmeTro.Core.Entities.Sop.Nodes;
-using garmeTro.Core.Entities.Sop.Nodes.EntityExtensions;
 using garmeTro.Platform.Core.Interfaces;
 
 namespace garmeTro.Reporting.Dox42.DataEngine.Strategies

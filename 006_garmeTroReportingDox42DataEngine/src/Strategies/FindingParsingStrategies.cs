@@ -2,7 +2,6 @@ using System.Data;
 using System.Linq;
 using garmeTro.Core.Entities.Sop;
 using garmeTro.Core.Entities.Sop.Nodes;
-using garmeTro.Core.Entities.Sop.Nodes.EntityExtensions;
 using garmeTro.Platform.Core.Interfaces;
 
 namespace garmeTro.Reporting.Dox42.DataEngine.Strategies

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using garmeTro.Core.Entities.Sop;
 using garmeTro.Core.Entities.Sop.Nodes;
+using PrintOptions = garmeTro.Core.Entities.Sop.Nodes.PrintOptions;
 using garmeTro.Platform.Core.Interfaces;
 
 namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
@@ -109,7 +110,7 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
             var headlineRow = dt.NewRow();
 
             headlineRow[TableFields.Id] = group.Id;
-            headlineRow[TableFields.PrintOption] = PrintOptions.PrintOptionEnumerable.IfUsed;
+            headlineRow[TableFields.PrintOption] = PrintOptions.PrintOptionEnumerable.Answered;
             headlineRow[TableFields.ParentId] = group.GetParent().Id;
             headlineRow[TableFields.GroupId] = group.Id;
 
@@ -125,7 +126,7 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
             var headlineRow = dt.NewRow();
 
             headlineRow[TableFields.Id] = chapter.Id;
-            headlineRow[TableFields.PrintOption] = PrintOptions.PrintOptionEnumerable.IfUsed;
+            headlineRow[TableFields.PrintOption] = PrintOptions.PrintOptionEnumerable.Answered;
             headlineRow[TableFields.ParentId] = chapter.Id;
             headlineRow[TableFields.GroupId] = chapter.Id;
 
@@ -146,6 +147,7 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
             headlineRow[TableFields.PrintOption] = headline.PrintOption;
             headlineRow[TableFields.ParentId] = path.OfType<Chapter>().First().Id;
             headlineRow[TableFields.IsRepeatedHeadline] = headline.IsRepeatable;
+            headlineRow[TableFields.IsTableParent] = headline.IsRepeatable;
             // Repeated headlines share their parent's Id as GroupId, so all repeats fall into one
             // group; other headlines form a group of their own.
             headlineRow[TableFields.GroupId] = headline.IsRepeated ? headline.GetParent().Id : headlineRow[TableFields.GroupId] = headline.Id;

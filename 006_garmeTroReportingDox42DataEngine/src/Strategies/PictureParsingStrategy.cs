@@ -110,6 +110,7 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
             foreach (var vob in picture.AssociatedVobs)
             {
                 var vobReference = sopSetup.SelectedVobs.Where(x => x.Id == vob).First();
+                associatedVobs.Add(vobReference.GetLocalizedString(vobReference, TableFields.Title));
             }
 
             return associatedVobs;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using garmeTro.Core.Entities.Sop;
 using garmeTro.Core.Entities.Sop.Nodes;
+using PrintOptions = garmeTro.Core.Entities.Sop.Nodes.PrintOptions;
 using garmeTro.Platform.Core.Interfaces;
 using Observation = garmeTro.Core.Entities.Sop.Nodes.Observation;
 
@@ -101,7 +102,7 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
             if (observation.PrintOption == PrintOptions.PrintOptionEnumerable.Always)
                 return true;
 
-            if (observation.PrintOption == PrintOptions.PrintOptionEnumerable.IfUsed &&
+            if (observation.PrintOption == PrintOptions.PrintOptionEnumerable.Answered &&
                 observation.IsAnswered())
                 return true;
 

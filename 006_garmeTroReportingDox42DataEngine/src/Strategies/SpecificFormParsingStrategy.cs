@@ -18,7 +18,7 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
             // it.
             var row = dataTable.NewRow(); 
 
-            foreach (var form in setup.SelectedOptionalForms.Where(x=>x.RenderType == ReportRenderOptionEnumerable.SpecificChecklist))
+            foreach (var form in setup.SelectedOptionalForms.Where(x=>x.RenderType == ReportRenderOptionEnumerable.Specific))
             {                
                 // References are updated before columns are created from the form.
                 form.UpdateReferences();
