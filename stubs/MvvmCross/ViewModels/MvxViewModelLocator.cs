@@ -25,7 +25,7 @@ namespace Cirrious.MvvmCross.ViewModels
             }
             catch (Exception exception)
             {
-                Mvx.Trace(Cirrious.CrossCore.Platform.MvxTraceLevel.Error, "Failed to construct {0}: {1}", viewModelType.Name, exception.Message);
+                Mvx.Trace(Cirrious.CrossCore.Platform.MvxTraceLevel.Error, "Failed to construct {0}: {1}: {2}", viewModelType.Name, exception.GetType().FullName, exception.Message);
                 viewModel = null;
                 return false;
             }

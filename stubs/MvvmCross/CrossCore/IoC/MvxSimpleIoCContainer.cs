@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace Cirrious.CrossCore.IoC
 {
@@ -62,7 +63,16 @@ namespace Cirrious.CrossCore.IoC
             if (constructor == null)
                 throw new InvalidOperationException("No constructor of " + type.FullName + " can be satisfied");
             var arguments = constructor.GetParameters().Select(p => Resolve(p.ParameterType)).ToArray();
-            return constructor.Invoke(arguments);
+            try
+            {
+                return constructor.Invoke(arguments);
+            }
+            catch (TargetInvocationException exception)
+            {
+                // The constructor's own exception is passed on, not the reflection wrapper.
+                ExceptionDispatchInfo.Capture(exception.InnerException).Throw();
+                throw;
+            }
         }
     }
 }
