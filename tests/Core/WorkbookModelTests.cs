@@ -17,6 +17,9 @@ namespace garmeTro.Tests.Core
         {
             var setup = SampleWorkbook.Create();
             setup.IsDirty = true;
+            var headline = (Headline)setup.AvailableForms[0].Children[0].Children[0];
+            headline.IsRepeatable = true;
+            headline.Repeat().Title = "Second seal";
             var serializer = new XmlSerializer();
 
             var text = serializer.SerializeAsText(setup);
@@ -29,6 +32,7 @@ namespace garmeTro.Tests.Core
             Assert.Equal(new[] { "Yes", "No" }, question.Children.Select(c => c.Title));
             Assert.Same(question, question.Children[0].GetParent());
             Assert.Equal("Seals", question.GetParent().Title);
+            Assert.Equal("Second seal", ((Headline)question.GetParent()).RepeatedHeadlines.Single().Title);
             Assert.Equal(0.5, ((ObservationDetail)question.Children[0]).LikelihoodToFail);
             Assert.Equal(setup.AvailableForms[0].Id, copy.AvailableForms[0].Id);
             Assert.Same(copy.AvailableVobs[0], copy.AvailableVobs[0].Children[0].GetParent());

@@ -1,5 +1,6 @@
 // Stand-in for SharpSerializer (Polenter.Serialization.Advanced): picks the properties of a type
-// that are written: public, readable and writable, not indexed, and not marked by an ignored attribute.
+// that are written: public, readable and writable (or read-only lists, which are filled on reading),
+// not indexed, and not marked by an ignored attribute.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +22,8 @@ namespace Polenter.Serialization.Advanced
         {
             // Attributes count where the property is declared, so an override without one is written.
             return type.GetProperties(BindingFlags.Instance | BindingFlags.Public)
-                .Where(p => p.CanRead && p.GetSetMethod() != null && p.GetIndexParameters().Length == 0)
+                .Where(p => p.CanRead && p.GetIndexParameters().Length == 0)
+                .Where(p => p.GetSetMethod() != null || (typeof(System.Collections.IList).IsAssignableFrom(p.PropertyType) && !p.PropertyType.IsArray))
                 .Where(p => !p.IsDefined(typeof(ExcludeFromSerializationAttribute), false))
                 .Where(p => !_attributesToIgnore.Any(a => p.IsDefined(a, false)));
         }

@@ -65,9 +65,21 @@ namespace Polenter.Serialization.Core
             foreach (var property in complex.Properties)
             {
                 var info = target.GetType().GetProperty(property.Name);
-                if (info == null || !info.CanWrite)
+                if (info == null)
                     continue;
-                info.SetValue(target, CreateObject(property, info.PropertyType), null);
+                if (info.GetSetMethod() != null)
+                {
+                    info.SetValue(target, CreateObject(property, info.PropertyType), null);
+                    continue;
+                }
+                // A read-only list is filled in place.
+                var items = property as CollectionProperty;
+                var list = info.GetValue(target, null) as IList;
+                if (items == null || list == null)
+                    continue;
+                Remember(items, list);
+                foreach (var item in items.Items)
+                    list.Add(CreateObject(item, ItemType(list.GetType(), 0)));
             }
         }
 
