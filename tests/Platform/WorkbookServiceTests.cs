@@ -26,7 +26,7 @@ namespace garmeTro.Tests.Platform
 
         public WorkbookServiceTests()
         {
-            PlatformRegistration.Register();
+            DesignerStart.DesignerSetup.Initialize(new DesignerStart.ConsoleView(TextWriter.Null));
             Directory.CreateDirectory(_folder);
         }
 
