@@ -60,8 +60,14 @@ namespace DesignerStart
                 throw new InvalidOperationException("Failed to construct and initialize " + request.ViewModelType.Name + "; the trace tells why");
             if (Ended)
                 return;
-            Shown.Add(viewModel);
+            // A reused view model (the same document opened again) is shown once.
+            if (!Shown.Contains(viewModel))
+                Shown.Add(viewModel);
             _output.WriteLine("shown " + viewModel.GetType().Name);
+            // A mind-map view, once shown, reports that its diagram is ready.
+            var mindMap = viewModel as garmeTro.Designer.Core.ViewModels.MindMap.MindMapViewModelBase;
+            if (mindMap != null)
+                mindMap.OnDiagramReady();
             var dockable = viewModel as IDockableViewModel;
             if (dockable != null)
                 dockable.OnActivated();

@@ -22,7 +22,8 @@ namespace Cirrious.MvvmCross.ViewModels
     {
         public MvxBundle(object parameterValuesObject = null)
         {
-            Data = new Dictionary<string, string>();
+            // Names are matched to Init parameters whatever their case (property Id, parameter id).
+            Data = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             if (parameterValuesObject == null)
                 return;
             foreach (var property in parameterValuesObject.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public).Where(p => p.CanRead))

@@ -12,6 +12,7 @@ using garmeTro.Designer.Core.ViewModels.Designer.Assets.Factories;
 using garmeTro.Designer.Core.ViewModels.Designer.Observations.Factories;
 using garmeTro.Designer.Core.ViewModels.Forms.Factories;
 using garmeTro.Designer.Core.ViewModels.Forms.FieldTypes.Factories;
+using garmeTro.Designer.Core.ViewModels.MindMap.Source;
 using garmeTro.Platform.Core.Services;
 
 namespace garmeTro.Designer.Core
@@ -76,6 +77,8 @@ namespace garmeTro.Designer.Core
             // lazily on first resolve, so if it reads node factories from the container it only
             // sees those registered here and earlier.
             Mvx.RegisterSingleton<FactoryRegistryBase>(() => Mvx.IocConstruct<NodeViewModelFactoryRegistry>());
+            // Each mind-map document asks it for its own source (nodes, graph modifier, node type selector).
+            Mvx.RegisterSingleton<IMindMapSourceFactory>(() => Mvx.IocConstruct<MindMapSourceFactory>());
             // Registers LicenseService a second time with the same constructor. The later
             // registration replaces the earlier one, so only this one is resolved.
             Mvx.RegisterSingleton<LicenseService>(() => Mvx.IocConstruct<LicenseManager>());

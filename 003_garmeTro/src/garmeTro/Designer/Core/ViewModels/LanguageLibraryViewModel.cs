@@ -57,9 +57,9 @@ namespace garmeTro.Designer.Core.ViewModels
 				if (!library.HasLanguage(value))
 					AddLanguage(value);
 				currentCulture = value;
-				// Languages are keyed by the two-letter name, so en-US and en-GB map to the same
-				// language entry.
-				CurrentLanguage = library[currentCulture.TwoLetterISOLanguageName];
+				// Languages are keyed by the culture name, as HasLanguage and the library's default
+				// language are.
+				CurrentLanguage = library[currentCulture.Name];
 				
 				RaisePropertyChanged("CurrentCulture");
 				OnCurrentCultureChanged(value);
@@ -73,7 +73,7 @@ namespace garmeTro.Designer.Core.ViewModels
 			{
 				if (!library.HasLanguage(value)) AddLanguage(value);
 				defaultCulture = value;
-				DefaultLanguage = library[defaultCulture.TwoLetterISOLanguageName];
+				DefaultLanguage = library[defaultCulture.Name];
 				RaisePropertyChanged("DefaultCulture");
 			}
 		}
@@ -120,7 +120,7 @@ namespace garmeTro.Designer.Core.ViewModels
 
 		public void AddLanguage(CultureInfo cultureId)
 		{
-			Language language = new Language(cultureId.TwoLetterISOLanguageName);
+			Language language = new Language(cultureId.Name);
 			library.AddLanguage(language);
 			availableCultures.Add(cultureId);
 			// Adding a language always makes it current; it becomes the default only when no

@@ -26,7 +26,7 @@ namespace garmeTro.Platform.Win.Utility.Logging
             }
             catch (FormatException)
             {
-                Trace(MvxTraceLevel.Error, tag, "Exception during trace of {0} {1} {2}", level, message);
+                Trace(MvxTraceLevel.Error, tag, "Exception during trace of {0} {1} {2}", level, message, string.Join(", ", args));
             }
         }
 

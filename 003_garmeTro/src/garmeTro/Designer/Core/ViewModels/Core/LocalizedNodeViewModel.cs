@@ -21,9 +21,6 @@ namespace garmeTro.Designer.Core.ViewModels.Core
         public LocalizedNodeViewModel(garmeTro.Core.Entities.Sop.Nodes.LocalizedNode node, bool createChildViewModels): 
             base(node, createChildViewModels)
         {
-            // Built once per view model from the node's localized language, so the property below
-            // never returns null after construction.
-            languageLibraryViewModel = new LanguageLibraryViewModel(node.LocalizedLanguage);
         }
         /// <summary>
         /// The language specific resources of the associated translation node for binding at runtime
@@ -31,8 +28,9 @@ namespace garmeTro.Designer.Core.ViewModels.Core
         public LanguageLibraryViewModel LanguageLibraryViewModel
         {
             // Read-only so views bind to one library instance for the whole life of this view
-            // model.
-            get { return languageLibraryViewModel; }
+            // model. Built on first read from the node's localized language: child view models
+            // made during the base constructor already ask for it.
+            get { return languageLibraryViewModel ?? (languageLibraryViewModel = new LanguageLibraryViewModel(((LocalizedNode)Node).LocalizedLanguage)); }
         }
     }
 }

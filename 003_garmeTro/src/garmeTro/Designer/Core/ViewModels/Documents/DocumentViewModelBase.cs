@@ -12,6 +12,7 @@ using garmeTro.Designer.Core.ViewModels.Core;
 using garmeTro.Platform.Core.Messages;
 using App2;
 using garmeTro.Designer.Core.Interfaces;
+using garmeTro.Designer.Core.Platform;
 
 namespace garmeTro.Designer.Core.ViewModels.Documents
 {
@@ -19,7 +20,7 @@ namespace garmeTro.Designer.Core.ViewModels.Documents
     /// Base for document tabs: closes itself whenever the loaded procedure changes, and keeps the
     /// state service's active document pointing at the activated tab.
     /// </summary>
-    public abstract class DocumentViewModelBase : LocalizedViewModel, IDocumentViewModel
+    public abstract class DocumentViewModelBase : LocalizedViewModel, IDocumentViewModel, IDockableViewModel, IViewModelLifeCycleInfo
     {
         protected readonly IStateService _stateService;
         private readonly IUndoRedoService _undoRedoService;
@@ -59,8 +60,8 @@ namespace garmeTro.Designer.Core.ViewModels.Documents
                 // instance.
                 return new MvxCommand(() =>
                     {
-                        Mvx.Trace("closing {0}");
-                        var close = Close(this);
+                        Mvx.Trace("closing {0}", this);
+                        Close();
                     });
             }
         }

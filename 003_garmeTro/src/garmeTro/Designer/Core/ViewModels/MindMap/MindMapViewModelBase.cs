@@ -214,6 +214,7 @@ namespace garmeTro.Designer.Core.ViewModels.MindMap
       // Source is the same instance here, so its setter would not notify; the explicit notice lets
       // bindings pick up the new main idea.
       RaisePropertyChanged(() => Source);
+      Node = (LocalizedNode)rootNode.Node;
       RootNode = rootNode;
       rootNode.BringIntoView();
     }

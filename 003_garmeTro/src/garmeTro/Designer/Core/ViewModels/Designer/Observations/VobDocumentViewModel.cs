@@ -41,7 +41,7 @@ namespace garmeTro.Designer.Core.ViewModels.Designer.Observations
         {
             // Only removal of the observation this document shows closes it; other removals are
             // ignored.
-            if (message.Vob.Id == _workbookId)
+            if (message.Vob.Id == MindMapId)
             {
                  this.Close();
             }

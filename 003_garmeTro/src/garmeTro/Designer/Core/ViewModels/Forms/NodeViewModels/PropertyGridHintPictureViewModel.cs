@@ -82,7 +82,19 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels
                 // the observation detail itself, not this view model.
                 return setPictureCommand
                        ?? (setPictureCommand =
-                           new MvxCommand(delegate { DialogService.ShowDialog(new HintPictureViewModel(this.observationDetail)); },
+                           new MvxCommand(delegate
+                               {
+                                   var dialog = new HintPictureViewModel(this.observationDetail);
+                                   // The dialog writes the picture straight to the answer, so the
+                                   // picture and both commands are refreshed once it closes.
+                                   dialog.Close += delegate
+                                       {
+                                           RaisePropertyChanged(() => HintPicture);
+                                           SetPictureCommand.RaiseCanExecuteChanged();
+                                           RemovePictureCommand.RaiseCanExecuteChanged();
+                                       };
+                                   DialogService.ShowDialog(dialog);
+                               },
                                delegate { return this.HintPicture == null; }));
             }
         }
