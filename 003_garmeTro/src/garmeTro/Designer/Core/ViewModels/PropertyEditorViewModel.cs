@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
+using App2;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.Plugins.Messenger;
 using Cirrious.MvvmCross.ViewModels;
@@ -22,10 +23,13 @@ namespace garmeTro.Designer.Core.ViewModels
 		private object selection;
 		private MvxSubscriptionToken scopeChangedEventToken;
 
-		public PropertyEditorViewModel(IMvxMessenger messenger)
+		public PropertyEditorViewModel(IMvxMessenger messenger, IStateService stateService)
 		{
 			this.messenger = messenger;
 			this.scopeChangedEventToken = messenger.Subscribe<ScopeChangedMessage>(OnScopeChanged);
+			// The editor is shown after the explorer became the scope, so it starts with the
+			// current scope.
+			OnScopeChanged(new ScopeChangedMessage(this, null, stateService.Scope));
 		}
 
 		/// <summary>

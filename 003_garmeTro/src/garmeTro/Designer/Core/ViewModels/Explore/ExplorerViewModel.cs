@@ -316,7 +316,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                     // the command service, where CanExecute may not have been consulted.
                     if (!CanCreateWorkbookElements())
                     {
-                        MessageBoxService.ShowInfoBox(Resources.Warning_title, Resources.NoWbLoaded);
+                        MessageBoxService.ShowInfoBox(Resources.NoWbLoaded, Resources.Warning_title);
                         return;
                     }
 
@@ -389,7 +389,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                    var localization = _localizationService;
                    if (!CanCreateWorkbookElements())
                    {
-                       MessageBoxService.ShowInfoBox(Resources.Warning_title, Resources.NoWbLoaded);
+                       MessageBoxService.ShowInfoBox(Resources.NoWbLoaded, Resources.Warning_title);
                        return;
                    }
                    var vobsLimit = _licenseService.SecondaryFeatureLimit;
@@ -427,11 +427,11 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                 {
                     // The answer defaults to No. Form and item are asked about separately, so with
                     // both selected the user is prompted twice and each deletion is independent.
-                    if (SelectedVob != null && MessageBoxService.ShowYesNoQuestionBox(Resources.ConfirmDeleteVob_mbox_title, Resources.ConfirmDeleteVob_mbox_msg, MessageBoxResult.No))
+                    if (SelectedVob != null && MessageBoxService.ShowYesNoQuestionBox(Resources.ConfirmDeleteVob_mbox_msg, Resources.ConfirmDeleteVob_mbox_title, MessageBoxResult.No))
                     {
                          _stateService.CurrentWorkbook.RemoveVob(SelectedVob.Node);
                     }
-                    if (SelectedForm != null && MessageBoxService.ShowYesNoQuestionBox(Resources.ConfirmDeleteForm_mbox_title, Resources.ConfirmDeleteForm_mbox_msg, MessageBoxResult.No)) 
+                    if (SelectedForm != null && MessageBoxService.ShowYesNoQuestionBox(Resources.ConfirmDeleteForm_mbox_msg, Resources.ConfirmDeleteForm_mbox_title, MessageBoxResult.No)) 
                     {  
                          _stateService.CurrentWorkbook.RemoveForm(SelectedForm.Node);
                     }
@@ -545,7 +545,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
 
         private void AddVob(Vob vob)
         {
-            AvailableVobs.Add(new FindingsMenuViewModel(vob, Resources.VobItem, null, _stateService, _messageBoxService, UndoRedoService));
+            AvailableVobs.Add(new FindingsMenuViewModel(vob, Resources.VobItem, Model.ReferencedEquipmentTypes, _stateService, _messageBoxService, UndoRedoService));
         }
 
         private void RemoveVob(IVobMenuViewModel vobMenuViewModel)
@@ -555,7 +555,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
 
         private void AddForm(Form form)
         {
-            AvailableForms.Add(new FormMenuViewModel(form, Resources.FormItem, null, _stateService, _messageBoxService, UndoRedoService));
+            AvailableForms.Add(new FormMenuViewModel(form, Resources.FormItem, Model.ReferencedEquipmentTypes, _stateService, _messageBoxService, UndoRedoService));
         }
 
         private void RemoveForm(IFormMenuViewModel formMenuViewModel)

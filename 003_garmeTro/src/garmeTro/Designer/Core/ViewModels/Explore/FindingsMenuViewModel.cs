@@ -4,6 +4,7 @@ using App2;
 using garmeTro.Core.Entities.Sop;
 using garmeTro.Core.Interfaces;
 using garmeTro.Designer.Core.Interfaces;
+using garmeTro.Designer.Core.Platform;
 using garmeTro.Designer.Core.ViewModels.Designer.Forms;
 using Cirrious.CrossCore.Platform;
 using Cirrious.MvvmCross.ViewModels;
@@ -64,9 +65,9 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
 			{
 				return editCommand ?? (editCommand = new MvxCommand(() =>
 				{
-					// Navigation passes only the node id, not the node, so the form document view
-					// model must look the node up again.
-					ShowViewModel<FormDocumentViewModel>(new {nodeId = Node.Id});
+					// Navigation passes only the node id, not the node, so the catalogue's document
+					// view model must look the node up again.
+					ShowViewModel<Designer.Observations.VobDocumentViewModel>(new EntityIdRequest<System.Guid>(Node.Id));
 				}));
 			}
 		}

@@ -7,6 +7,7 @@ using garmeTro.Core.Entities.Sop;
 using garmeTro.Core.Entities.Sop.Nodes;
 using garmeTro.Core.Entities.Sop.Nodes.PrintOptions;
 using garmeTro.Designer.Core.Interfaces;
+using garmeTro.Designer.Core.Platform;
 using garmeTro.Designer.Core.ViewModels.Designer.Forms;
 
 namespace garmeTro.Designer.Core.ViewModels.Explore
@@ -151,7 +152,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                 {
                     // The default answer is No, so a form is removed only after an explicit Yes.
                     // The removal is not added to the undo service, so it cannot be undone.
-                    if (_messageBoxService.ShowYesNoQuestionBox("Delete", "Are you sure you want to delete the form?", MessageBoxResult.No))
+                    if (_messageBoxService.ShowYesNoQuestionBox("Are you sure you want to delete the form?", "Delete", MessageBoxResult.No))
                     {
                         _stateService.CurrentWorkbook.RemoveForm(Node);
                     }
@@ -165,7 +166,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
             {
                 // Opens the form editor by Id rather than passing the Form object.
                 return _editCommand ?? (_editCommand = new MvxCommand(() => 
-                    ShowViewModel<FormDocumentViewModel>(new { formId = Node.Id })
+                    ShowViewModel<FormDocumentViewModel>(new EntityIdRequest<System.Guid>(Node.Id))
                   ));
             }
         }
@@ -178,7 +179,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                 // The command can always execute; it only shows an info box and changes nothing.
                 return _translateCommand ?? (_translateCommand = new MvxCommand(()=>
                 {
-                    _messageBoxService.ShowInfoBox("Translate", "Iti za translate t translation of eq only for eq @ top level. e.g when u translate a design the eq gets translated",
+                    _messageBoxService.ShowInfoBox("Iti za translate t translation of eq only for eq @ top level. e.g when u translate a design the eq gets translated", "Translate",
                     new object[0]);
                 }, () => true));
             }

@@ -10,7 +10,9 @@ namespace garmeTro.Designer.Core.ViewModels.Explore {
 	/// </summary>
 	public abstract class FormMenuViewModelBase : MenuViewModelBase {
 		protected FormMenuViewModelBase(LocalizedNode node, string imageUrl, EquipmentTypes equipmentTypes, IUndoRedoService undoRedoService)
-			: base(node, imageUrl, undoRedoService) { }
+			: base(node, imageUrl, undoRedoService) {
+			EquipmentTypes = equipmentTypes;
+		}
 
 		public EquipmentTypes EquipmentTypes {
 			get { return equipmentTypes; }
@@ -53,7 +55,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore {
 
 		private void UpdateEquipmentTypeName() {
 			// With no linked type the name is an empty string rather than null.
-			EquipmentTypeName = EquipmentType != null ? string.Format("({0})", EquipmentType.GetLocalizedString("Texts/Designer/Equipment/Type")) : string.Empty;
+			EquipmentTypeName = EquipmentType != null ? string.Format("({0})", EquipmentType.GetLocalizedString("Title")) : string.Empty;
 		}
 
 		/// <summary>
@@ -62,6 +64,8 @@ namespace garmeTro.Designer.Core.ViewModels.Explore {
 		/// </summary>
 		private void OnEquipmentTypesDescendantPropertyChanged(object sender, PropertyChangedEventArgs e) {
 			UpdateLinkedEquipmentType();
+			// A renamed type is still the same linked instance, so its name is read again here.
+			UpdateEquipmentTypeName();
 		}
 
 		private void UpdateLinkedEquipmentType() {

@@ -72,7 +72,12 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                 }, null);
                 // The service runs the do-action immediately and records the command for undo and
                 // redo.
-                UndoRedoService.ExecuteCommand(command, null);
+                // The base constructor seeds the title and description before the undo service is
+                // set; as in MenuViewModelBase, the edit is then applied directly.
+                if (UndoRedoService != null)
+                    UndoRedoService.ExecuteCommand(command, null);
+                else
+                    command.Execute(null);
                 // Raised only after the command has run, so bindings read the new value.
                 RaisePropertyChanged(() => Title);
             }
@@ -101,7 +106,12 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                 {
                     Node.SopSettings.Description = oldDescription;
                 }, null);
-                UndoRedoService.ExecuteCommand(command, null);
+                // The base constructor seeds the title and description before the undo service is
+                // set; as in MenuViewModelBase, the edit is then applied directly.
+                if (UndoRedoService != null)
+                    UndoRedoService.ExecuteCommand(command, null);
+                else
+                    command.Execute(null);
                 RaisePropertyChanged(() => Description);
             }
         }
@@ -141,6 +151,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                     Node.SopSettings.SopVersion = oldVersion.ToString();
                 }, null);
                 UndoRedoService.ExecuteCommand(command, null);
+                RaisePropertyChanged(() => Version);
             }
         }
 
@@ -334,7 +345,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
 
         private void OnTranslateCommand()
         {
-            _messageBoxService.ShowInfoBox("Localization", "No translation service has been attached to the designer.");
+            _messageBoxService.ShowInfoBox("No translation service has been attached to the designer.", "Localization");
         }
 
         /// <summary>

@@ -337,8 +337,9 @@ namespace garmeTro.Designer.Core.ViewModels.Properties
                 // format from another instance is not recorded as a change.
                 if (template.ReportFormat != value.Format)
                 {
-                    var oldValue = this.GetReportFormat(this.settings);
-                    var action = new RelayCommand("AccessReportFormat", o => template.ReportFormat = value.Format, o => template.ReportFormat = oldValue.Format, null);
+                    // The stored format is kept as it is, as it may be none of the available ones.
+                    var oldValue = template.ReportFormat;
+                    var action = new RelayCommand("AccessReportFormat", o => template.ReportFormat = value.Format, o => template.ReportFormat = oldValue, null);
                     this.undoRedoService.ExecuteCommand(action, null);
                     this.RaisePropertyChanged(() => this.ReportFormat);
                 }
@@ -561,7 +562,7 @@ namespace garmeTro.Designer.Core.ViewModels.Properties
         }
 
         /// <summary>
-        /// Removes the embedded files and clears the displayed names. The entity's stored paths,
+        /// Removes the embedded files, their stored paths and the displayed names. The entity's
         /// title and format are left as they are. Clearing ReportFileName also disables the copy
         /// command.
         /// </summary>
@@ -582,6 +583,9 @@ namespace garmeTro.Designer.Core.ViewModels.Properties
                 {
                     workbookAccess.RemoveFile(mappingFilePath);
                 }
+
+                this.settings.ReportTemplate.ReportFilePath = null;
+                this.settings.ReportTemplate.MappingFilePath = null;
             }
 
             // update UI
