@@ -64,6 +64,6 @@ namespace garmeTro.Designer.Core.ViewModels
     /// </summary>
     public static class HintKeys
     {
-        public const string ViewModelName = "ViewModelName";
+        public const string ViewModelName = Forms.NodeViewModels.AnswerNodeViewModel.TYPEHINT;
     }
 }
