@@ -3,7 +3,9 @@ using System.IO;
 using App2;
 using Cirrious.CrossCore;
 using DesignerStart;
+using garmeTro.Core.Entities.Sop;
 using garmeTro.Designer.Core.Interfaces;
+using garmeTro.Platform.Core.Services;
 
 namespace garmeTro.Tests.Designer
 {
@@ -24,6 +26,23 @@ namespace garmeTro.Tests.Designer
             View = new ConsoleView(Output);
             DesignerSetup.Initialize(View);
             Mvx.RegisterSingleton<ILocalizationService>(new LocalizationService2(null));
+        }
+
+        /// <summary>Saves the sample workbook (changed by extend first) and opens it as the designer does.</summary>
+        protected IStateService OpenSample(Action<SopSetup> extend = null)
+        {
+            var setup = SampleWorkbook.Create();
+            if (extend != null)
+                extend(setup);
+            var file = Path.Combine(Folder, "plant.garmetro");
+            var service = Resolve<IWorkbookService>();
+            var access = service.CreateNew(setup);
+            service.Save(access, file);
+            access.Close();
+            var state = Resolve<IStateService>();
+            state.CurrentWorkbook = service.Load(file);
+            state.CurrentFilePath = file;
+            return state;
         }
 
         public T Resolve<T>() where T : class

@@ -20,24 +20,17 @@ namespace garmeTro.Tests.Designer
     public class DocumentTestStart : DesignerTestStart
     {
         /// <summary>The sample workbook, with a yes/no question beside the radio button question, saved and loaded.</summary>
-        protected IStateService OpenSample(Action<SopSetup> extend = null)
+        protected new IStateService OpenSample(Action<SopSetup> extend = null)
         {
-            var setup = SampleWorkbook.Create();
-            var yesNo = new Observation { Title = "Cracked?", FieldType = new FieldTypeYesNo() };
-            yesNo.Children.Add(new ObservationDetail { Title = "Ja" });
-            yesNo.Children.Add(new ObservationDetail { Title = "Nee" });
-            setup.AvailableForms[0].Children[0].Children[0].Children.Add(yesNo);
-            if (extend != null)
-                extend(setup);
-            var file = Path.Combine(Folder, "plant.garmetro");
-            var service = Resolve<IWorkbookService>();
-            var access = service.CreateNew(setup);
-            service.Save(access, file);
-            access.Close();
-            var state = Resolve<IStateService>();
-            state.CurrentWorkbook = service.Load(file);
-            state.CurrentFilePath = file;
-            return state;
+            return base.OpenSample(setup =>
+            {
+                var yesNo = new Observation { Title = "Cracked?", FieldType = new FieldTypeYesNo() };
+                yesNo.Children.Add(new ObservationDetail { Title = "Ja" });
+                yesNo.Children.Add(new ObservationDetail { Title = "Nee" });
+                setup.AvailableForms[0].Children[0].Children[0].Children.Add(yesNo);
+                if (extend != null)
+                    extend(setup);
+            });
         }
 
         /// <summary>Shows the document as ShowViewModel does from the explorer.</summary>

@@ -23,20 +23,10 @@ namespace garmeTro.Tests.Designer
     /// <summary>Opens a workbook and shows the explorer as the designer does.</summary>
     public abstract class ExplorerTestStart : DesignerTestStart
     {
-        /// <summary>Saves the sample workbook (its form linked to the "Pump" equipment type) and opens it as the designer does.</summary>
+        /// <summary>The sample workbook with its form linked to the "Pump" equipment type, opened as the designer does.</summary>
         protected IStateService OpenSample()
         {
-            var file = Path.Combine(Folder, "plant.garmetro");
-            var service = Resolve<IWorkbookService>();
-            var setup = SampleWorkbook.Create();
-            setup.AvailableForms[0].EquipmentTypeId = setup.ReferencedEquipmentTypes.Children[0].Id;
-            var access = service.CreateNew(setup);
-            service.Save(access, file);
-            access.Close();
-            var state = Resolve<IStateService>();
-            state.CurrentWorkbook = service.Load(file);
-            state.CurrentFilePath = file;
-            return state;
+            return OpenSample(setup => setup.AvailableForms[0].EquipmentTypeId = setup.ReferencedEquipmentTypes.Children[0].Id);
         }
 
         /// <summary>Shows a view model as ShowViewModel does: the view presenter loads it through the locator.</summary>

@@ -17,25 +17,6 @@ namespace garmeTro.Tests.Designer
 {
     public class WorkbenchTests : DesignerTestStart
     {
-        private string SaveSample()
-        {
-            var file = Path.Combine(Folder, "plant.garmetro");
-            var service = Resolve<IWorkbookService>();
-            var access = service.CreateNew(SampleWorkbook.Create());
-            service.Save(access, file);
-            access.Close();
-            return file;
-        }
-
-        private IStateService OpenSample()
-        {
-            var file = SaveSample();
-            var state = Resolve<IStateService>();
-            state.CurrentWorkbook = Resolve<IWorkbookService>().Load(file);
-            state.CurrentFilePath = file;
-            return state;
-        }
-
         [Fact]
         public void WithoutALicenceTheStartAsksForOneThenEndsTheDesigner()
         {
