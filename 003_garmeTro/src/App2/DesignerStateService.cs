@@ -283,10 +283,7 @@ namespace App2
             {
                 var old = this._activeDocument;
                 this._activeDocument = value;
-                if (value != null || this.Scope == old)
-                {
-                    this.Scope = value;
-                }
+                this.FollowScope(old, value);
             }
         }
 
@@ -304,14 +301,23 @@ namespace App2
             {
                 var old = this._explorerViewModel;
                 this._explorerViewModel = value;
-                if (value != null || this.Scope == old)
-                {
-                    this.Scope = value;
-                }
+                this.FollowScope(old, value);
             }
         }
         #endregion
         #region Private Methods
+        /// <summary>
+        /// A pane that is activated becomes the scope; one that is cleared takes the scope with it
+        /// only when it was the scope.
+        /// </summary>
+        private void FollowScope(IScope old, IScope value)
+        {
+            if (value != null || this.Scope == old)
+            {
+                this.Scope = value;
+            }
+        }
+
         /// <summary>
         /// The on current workbook dirty changed.
         /// </summary>

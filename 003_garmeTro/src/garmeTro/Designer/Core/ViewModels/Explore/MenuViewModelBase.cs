@@ -84,6 +84,18 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
             get { return imageUri; }
         }
 
+        /// <summary>
+        /// Runs the command through the undo service; the base constructor seeds the title and
+        /// description before the service is set, and then the command runs unrecorded.
+        /// </summary>
+        protected void ExecuteRecorded(IUndoableCommand command)
+        {
+            if (undoRedoService != null)
+                undoRedoService.ExecuteCommand(command, null);
+            else
+                command.Execute(null);
+        }
+
         protected IUndoRedoService UndoRedoService
         {
             get { return undoRedoService; }

@@ -72,12 +72,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                 }, null);
                 // The service runs the do-action immediately and records the command for undo and
                 // redo.
-                // The base constructor seeds the title and description before the undo service is
-                // set; as in MenuViewModelBase, the edit is then applied directly.
-                if (UndoRedoService != null)
-                    UndoRedoService.ExecuteCommand(command, null);
-                else
-                    command.Execute(null);
+                ExecuteRecorded(command);
                 // Raised only after the command has run, so bindings read the new value.
                 RaisePropertyChanged(() => Title);
             }
@@ -106,12 +101,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                 {
                     Node.SopSettings.Description = oldDescription;
                 }, null);
-                // The base constructor seeds the title and description before the undo service is
-                // set; as in MenuViewModelBase, the edit is then applied directly.
-                if (UndoRedoService != null)
-                    UndoRedoService.ExecuteCommand(command, null);
-                else
-                    command.Execute(null);
+                ExecuteRecorded(command);
                 RaisePropertyChanged(() => Description);
             }
         }
