@@ -109,6 +109,19 @@ namespace garmeTro.Tests.Platform
         }
 
         [Fact]
+        public void ASaveThatFailsWhileCompressingKeepsTheOldWorkbook()
+        {
+            IWorkbookAccess access;
+            var file = SaveSample(out access);
+            var saved = File.ReadAllBytes(file);
+
+            using (new FileStream(access.GetFilePath(Path.Combine("pictures", "a.jpg")), FileMode.Open, FileAccess.Read, FileShare.None))
+                Assert.ThrowsAny<IOException>(() => Service.Save(access, file));
+
+            Assert.Equal(saved, File.ReadAllBytes(file));
+        }
+
+        [Fact]
         public void LoadGivesBackTheModelPicturesAndTranslations()
         {
             IWorkbookAccess saved;

@@ -190,17 +190,18 @@ namespace garmeTro.Platform.Win
                     strategy.OnSaved(setup);
             }
 
+            // The whole working folder is zipped, including extracted files from the original
+            // workbook, not only the model. It goes to a new temporary file first, so the old
+            // archive is replaced only once compression has succeeded.
+            var temporaryFilePath = FileSystem.GetTemporaryFolder(true) + ".tmp";
+            CompressionService.CompressFolder(temporaryFilePath, temporaryFolder);
             // Delete old resource and recreate it
             if (FileSystem.Exists(filePath))
             {
-                // The old archive is deleted before compressing, so if compression fails the
-                // original file is already gone. Deleting first is still needed because
-                // File.OpenWrite would not truncate a longer old file.
+                // Deleting first is needed because File.Move does not overwrite.
                 FileSystem.Delete(filePath);
             }
-            // The whole working folder is zipped, including extracted files from the original
-            // workbook, not only the model.
-            CompressionService.CompressFolder(filePath, temporaryFolder);
+            File.Move(temporaryFilePath, filePath);
             workbook.CurrentFilePath = filePath;
  		 workbook.IsNew = false;
             #endregion
