@@ -610,7 +610,7 @@ namespace App2
 		/// <summary>
 		/// Returning true cancels closing and returning false lets it go ahead. With unsaved
 		/// changes the user chooses: Cancel keeps the window open, No discards the changes, and Yes
-		/// saves first.
+		/// saves first and keeps the window open when nothing was saved.
 		/// </summary>
 		public bool ConfirmClose()
 		{
@@ -631,7 +631,7 @@ namespace App2
 						return false;
 					default:
 						SaveExecute();
-						return false;
+						return _workbookService.IsDirty;
 				}
 			}
 			// The shutdown message is published only when there are no unsaved changes. The dirty
