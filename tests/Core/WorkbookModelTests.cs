@@ -79,6 +79,10 @@ namespace garmeTro.Tests.Core
             Assert.True(library.HasLanguage(new CultureInfo("en-US")));
             Assert.Equal("de-DE", library["de-DE"].Culture);
 
+            library.AddLanguage(new Language("fr-FR"));
+            library.DefaultLanguage = "de-DE";
+            library.RemoveLanguage("fr-FR");
+            Assert.Equal("de-DE", library.DefaultLanguage);
             library.RemoveLanguage("de-DE");
             Assert.Equal("en-US", library.DefaultLanguage);
             library.RemoveLanguage("en-US");
@@ -96,6 +100,9 @@ namespace garmeTro.Tests.Core
 
             Assert.Single(library.Languages);
             Assert.True(library.HasLanguage(new CultureInfo("fr-FR")));
+            library.Languages = new System.Collections.ObjectModel.ObservableCollection<Language> { new Language("de-DE") };
+            library.RemoveLanguage("de-DE");
+            Assert.Empty(library.Languages);
 
             var language = new Language("en-US");
             language.AddLocalizedEntity(new LocalizedEntity(System.Guid.Empty));

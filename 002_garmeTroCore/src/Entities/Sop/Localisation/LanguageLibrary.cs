@@ -75,6 +75,7 @@ namespace garmeTro.Core.Entities.Sop.Localisation {
         }
 
         public void RemoveLanguage(string languageId) {
+            EnsureHashRegistry();
             if (!_languageRegistry.ContainsKey(languageId)) return;
             var removed = _languageRegistry.Remove(languageId);
             removed = _languages.Remove(_languages.FirstOrDefault((lang) => lang.Culture.Equals(languageId)));
