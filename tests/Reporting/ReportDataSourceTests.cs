@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using Cirrious.CrossCore;
 using dox42.CustomDataSourceKit.RemoteController;
+using garmeTro.Core.Entities.Sop.Nodes;
+using garmeTro.Core.Entities.Sop.Nodes.PrintOptions;
 using garmeTro.Platform.Core.Services;
 using garmeTro.Platform.Core.Services.State;
 using garmeTro.Reporting.Dox42.DataEngine;
@@ -78,6 +80,18 @@ namespace garmeTro.Tests.Reporting
 
             Assert.Equal(expected.Replace("{date}", new DateTime(2024, 12, 14).ToShortDateString()), Values(dataSource.Table, column));
             Assert.Equal(dataSource.Table.Columns.Cast<DataColumn>().Select(c => c.ColumnName.ToLower()), dataSource.Columns);
+        }
+
+        [Fact]
+        public void AQuestionWithNeitherHeadlineNorChapterAboveItHasNoParent()
+        {
+            var open = Mvx.Resolve<IWorkbookService>().Load(_file);
+            open.Model.SelectedOptionalForms[0].Children.Add(new Observation { Title = "Noise?", FieldType = new FieldTypeTextBox(), PrintOption = PrintOptionEnumerable.Always });
+            Mvx.Resolve<ICoreStateService>().CurrentWorkbook = open;
+
+            var table = ReportHost.Load("Open", "Question", _file, "true", "").Table;
+
+            Assert.Equal(DBNull.Value, table.Rows.Cast<DataRow>().Single(r => Equals(r["Title"], "Noise?"))["ParentId"]);
         }
 
         [Fact]

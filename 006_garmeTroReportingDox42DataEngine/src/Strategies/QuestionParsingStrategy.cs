@@ -54,7 +54,10 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
                     dataTableRow[TableFields.Indentation] = IndentationStringBuilder("=>", nestingLevel);
                     dataTableRow[TableFields.IsMandatory] = observation.IsMandatory;
                     dataTableRow[TableFields.PrintOption] = observation.PrintOption;
-                    dataTableRow[TableFields.ParentId] = GetParentNodeForObservation(path).Id;
+                    // ParentId stays DBNull when neither a headline nor a chapter is on the path.
+                    var parent = GetParentNodeForObservation(path);
+                    if (parent != null)
+                        dataTableRow[TableFields.ParentId] = parent.Id;
                     dataTableRow[TableFields.FieldType] = observation.FieldType.FieldTypeIdentifier;
 
                     dataTable.Rows.Add(dataTableRow);
