@@ -324,8 +324,9 @@ namespace Evnonex.Wix.Bootstrapper.SystemValidation
 		private void DummyProgressThreadProc()
 		{
 			int currentPercent = 0;
-			// just update progress in 100 / _dummyProgressDuration 
-       		int increment = 100 / (_dummyProgressDuration * 10);
+			// just update progress in 100 / _dummyProgressDuration; a step is at least 1 percent
+			// and a zero duration counts as one step
+       		int increment = Math.Max(1, 100 / Math.Max(1, _dummyProgressDuration * 10));
 			// Runs until the value passes 100, so the last event reported is above 100, e.g. 105
 			// with a step of 5.
 			while (!_dummyProgressThreadAbort && currentPercent <= 100)

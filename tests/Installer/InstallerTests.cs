@@ -111,6 +111,31 @@ namespace garmeTro.Tests.Installer
             Assert.Equal(progress.Concat(new[] { "help completed Error Finish helpEvnonex.Wix.Bootstrapper.SystemValidation.Dummy1" }), events);
         }
 
+        private class DummyProgressItem : Evnonex.Wix.Bootstrapper.SystemValidation.SystemValidationBase
+        {
+            public override bool ShowHelpActionButton { get; set; }
+            public override bool ShowProgressOnHelpAction { get; set; }
+            public override bool ShowProgressRingOnHelpAction { get; set; }
+            public override string HelpActionExecuteText { get; set; }
+            public override string HelpActionButtonText { get; set; }
+            public override string ValidationItemNodeName { get { return "DummyProgress"; } }
+            public override void Execute() { SendDummyProgress(0); }
+            public override void Initialize() { }
+            public override void ExecuteHelpAction() { }
+        }
+
+        [Fact]
+        public void SendDummyProgress_WithNoDurationReachesAHundredPercent()
+        {
+            DummyProgressItem item = new DummyProgressItem();
+            System.Threading.ManualResetEvent done = new System.Threading.ManualResetEvent(false);
+            item.ProgressChanged += (s, e) => { if (e.Percent >= 100) done.Set(); };
+
+            item.Execute();
+
+            Assert.True(done.WaitOne(5000));
+        }
+
         [Fact]
         public void LicenseValidator_AcceptsOnlyItsTwoKeysExactly_AndGivesItsMachineKey()
         {
