@@ -172,6 +172,9 @@ namespace garmeTro.Tests.Platform
                 Assert.Equal("report", reader.ReadToEnd());
             access.RemoveFile(Path.Combine("dox42", "report.docx"));
             Assert.Throws<FileNotFoundException>(() => access.GetFilePath(Path.Combine("dox42", "report.docx")));
+            access.AddFile(new NonSeekableStream(new MemoryStream(new byte[3000])), "forward.bin");
+            Assert.Equal(3000, new FileInfo(access.GetFilePath("forward.bin")).Length);
+            Assert.Throws<DirectoryNotFoundException>(() => Mvx.Resolve<IFileSystemService>().WriteAllText(Path.Combine(_folder, "missing", "a.txt"), "lost"));
 
             access.Close();
             Assert.False(Directory.Exists(access.TemporaryFolderPath));
@@ -218,17 +221,49 @@ namespace garmeTro.Tests.Platform
             Assert.Equal(3000, new FileInfo(Path.Combine(target, "pictures", "b.jpg")).Length);
         }
 
+        [Fact]
+        public void CompressingOverALongerFileLeavesAReadableArchive()
+        {
+            var source = Path.Combine(_folder, "source");
+            Directory.CreateDirectory(source);
+            File.WriteAllText(Path.Combine(source, "SopSetup.xml"), "<SopSetup/>");
+            var target = Path.Combine(_folder, "plant.gmt");
+            File.WriteAllBytes(target, new byte[100000]);
+
+            Mvx.Resolve<IFileCompressionService>().CompressFolder(target, source);
+
+            using (var zip = new ZipFile(target))
+                Assert.Equal("SopSetup.xml", zip.Cast<ZipEntry>().Single().Name);
+        }
+
+        [Fact]
+        public void CkeckPasswordAcceptsOnlyTheArchivesPassword()
+        {
+            var buffer = new MemoryStream();
+            using (var zip = new ZipOutputStream(buffer) { Password = "secret" })
+            {
+                zip.PutNextEntry(new ZipEntry("SopSetup.xml"));
+                var data = Encoding.ASCII.GetBytes(new string('x', 3000));
+                zip.Write(data, 0, data.Length);
+            }
+            var service = Mvx.Resolve<IFileCompressionService>();
+
+            Assert.True(service.CkeckPassword("secret", new MemoryStream(buffer.ToArray())));
+            Assert.False(service.CkeckPassword("wrong", new MemoryStream(buffer.ToArray())));
+            Assert.False(service.CkeckPassword(null, new MemoryStream(buffer.ToArray())));
+        }
+
         private class NonSeekableStream : Stream
         {
             private readonly Stream _inner;
             public NonSeekableStream(Stream inner) { _inner = inner; }
-            public override bool CanRead { get { return false; } }
+            public override bool CanRead { get { return true; } }
             public override bool CanSeek { get { return false; } }
             public override bool CanWrite { get { return true; } }
             public override long Length { get { throw new NotSupportedException(); } }
             public override long Position { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
             public override void Flush() { _inner.Flush(); }
-            public override int Read(byte[] buffer, int offset, int count) { throw new NotSupportedException(); }
+            public override int Read(byte[] buffer, int offset, int count) { return _inner.Read(buffer, offset, count); }
             public override long Seek(long offset, SeekOrigin origin) { throw new NotSupportedException(); }
             public override void SetLength(long value) { throw new NotSupportedException(); }
             public override void Write(byte[] buffer, int offset, int count) { _inner.Write(buffer, offset, count); }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using ICSharpCode.SharpZipLib;
 using ICSharpCode.SharpZipLib.Core;
 using ICSharpCode.SharpZipLib.Zip;
 using garmeTro.Core.Interfaces;
@@ -75,18 +76,27 @@ namespace garmeTro.Core.Services
         }
 
         /// <summary>
-        /// Only the first entry is checked, and an empty archive makes theEntry null here. The
-        /// password is never tried against the archive. The result is true only when the first
-        /// entry is not encrypted and no password was given.
+        /// Only the first entry is checked. An encrypted entry is read whole with the password, so
+        /// a wrong one fails on the header byte, the data or the CRC. Otherwise, as for an empty
+        /// archive, the result is true only when no password was given.
         /// </summary>
         public bool CkeckPassword(string password, Stream data)
         {
             using (var s = new ZipInputStream(data))
             {
+                s.Password = password;
                 ZipEntry theEntry = s.GetNextEntry();
-                if (theEntry.IsCrypted)
+                if (theEntry != null && theEntry.IsCrypted)
                 {
-                    return false;
+                    try
+                    {
+                        s.CopyTo(Stream.Null);
+                        return true;
+                    }
+                    catch (SharpZipBaseException)
+                    {
+                        return false;
+                    }
                 }
                 return (password == null);
             }
@@ -104,15 +114,19 @@ namespace garmeTro.Core.Services
         /// </summary>
         public void CompressFolder(string targetFilePath, string sourceFolderPath, params string[] exclusions)
         {
-            var fsOut = File.OpenWrite(targetFilePath);
-            var zStream = new ZipOutputStream(fsOut);
-            zStream.SetLevel(9);            
-            CompressFolderInternal(sourceFolderPath, sourceFolderPath, zStream, exclusions);
-            // Setting IsStreamOwner before Close makes Close also close the underlying file stream
-            // opened above.
-            zStream.IsStreamOwner = true;
-            zStream.Finish();
-            zStream.Close();
+            // File.Create truncates a longer file already at the target. The using block closes the
+            // file when compression throws.
+            using (var fsOut = File.Create(targetFilePath))
+            {
+                var zStream = new ZipOutputStream(fsOut);
+                zStream.SetLevel(9);            
+                CompressFolderInternal(sourceFolderPath, sourceFolderPath, zStream, exclusions);
+                // Setting IsStreamOwner before Close makes Close also close the underlying file stream
+                // opened above.
+                zStream.IsStreamOwner = true;
+                zStream.Finish();
+                zStream.Close();
+            }
         }
 
         /// <summary>
@@ -130,11 +144,12 @@ namespace garmeTro.Core.Services
 
             // For the root folder this yields "/", whose length of 1 is how the root is told apart
             // from subfolders.
-            string relativePath = currentFolder.Substring(rootFolder.Length).TrimStart(Path.DirectorySeparatorChar) + "/";
+            string relativePath = currentFolder.Substring(rootFolder.Length).TrimStart(Path.DirectorySeparatorChar).Replace(Path.DirectorySeparatorChar, '/') + "/";
             if (relativePath.Length > 1)
             {
                 ZipEntry dirEntry = new ZipEntry(relativePath);
                 dirEntry.DateTime = DateTime.Now;
+                zStream.PutNextEntry(dirEntry);
             }
             var files = Directory.GetFiles(currentFolder).Where(f => exclusions.All(exc => exc != Path.GetExtension(f)));
             foreach (string file in files)
@@ -209,17 +224,19 @@ namespace garmeTro.Core.Services
         /// </summary>
         public void AddToArchive(string archivePath, IEnumerable<string> filePaths, string folderInArchive)
         {           
-            var zf = new ZipFile(archivePath);
-            zf.BeginUpdate();
-            if (string.IsNullOrEmpty(folderInArchive)) folderInArchive = string.Empty;
-            
-            foreach (var filePath in filePaths)
+            using (var zf = new ZipFile(archivePath))
             {
-                zf.Add(filePath, _fileStore.PathCombine(folderInArchive, _fileStore.GetFileName(filePath)));
-            }
+                zf.BeginUpdate();
+                if (string.IsNullOrEmpty(folderInArchive)) folderInArchive = string.Empty;
+                
+                foreach (var filePath in filePaths)
+                {
+                    zf.Add(filePath, _fileStore.PathCombine(folderInArchive, _fileStore.GetFileName(filePath)));
+                }
 
-            zf.CommitUpdate();
-            zf.Close();
+                zf.CommitUpdate();
+                zf.Close();
+            }
         }        
 
         public void AddToArchive(string archivePath, string filePath)

@@ -225,18 +225,9 @@ namespace garmeTro.Platform.Win
             return File.ReadAllBytes(filePath);
         }
 
-        /// <summary>
-        /// Any write failure is swallowed, so callers cannot tell whether the file was written.
-        /// </summary>
         public void WriteAllText(string filePath, string value)
         {
-            try
-            {
-                File.WriteAllText(filePath, value);
-            }
-            catch (Exception)
-            {
-            }
+            File.WriteAllText(filePath, value);
         }
 
         /// <summary>

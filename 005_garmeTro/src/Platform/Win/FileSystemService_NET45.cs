@@ -25,7 +25,7 @@ namespace garmeTro.Platform.Win
             if (HttpContext.Current != null)
             {
                 string root = Path.GetFullPath(Path.Combine(RuntimeEnvironment.GetRuntimeDirectory(), @"..\.."));
-                string path2 = root + @"\Framework\" + RuntimeEnvironment.GetSystemVersion() + @"\Temporary ASP.NET Files";
+                string path2 = root + (Environment.Is64BitProcess ? @"\Framework64\" : @"\Framework\") + RuntimeEnvironment.GetSystemVersion() + @"\Temporary ASP.NET Files";
                 path = path2;
             }
             return isUnique ? Path.Combine(path, Guid.NewGuid().ToString()) : path;

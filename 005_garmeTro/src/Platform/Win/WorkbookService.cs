@@ -146,8 +146,12 @@ namespace garmeTro.Platform.Win
                                TemporaryFolderPath = temporaryFolder
                            };
             }
-            finally
+            catch
             {
+                // A failed load leaves no extracted files behind.
+                if (FileSystem.FolderExists(temporaryFolder))
+                    FileSystem.DeleteDirectory(temporaryFolder);
+                throw;
             }
             #endregion
         }
