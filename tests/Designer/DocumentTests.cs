@@ -82,6 +82,20 @@ namespace garmeTro.Tests.Designer
         }
 
         [Fact]
+        public void NodesWithAVisibleIndexAreNumberedUnderTheNearestNumberedAncestor()
+        {
+            var document = OpenForm(OpenSample());
+            var chapter = Find<ChapterNodeViewModel>(document, "Housing");
+            var cracked = Find<QuestionNodeViewModel>(document, "Cracked?");
+
+            chapter.HasVisibleIndex = true;
+            cracked.HasVisibleIndex = true;
+
+            Assert.Equal("1", chapter.Sequence);
+            Assert.Equal("1.1", cracked.Sequence);
+        }
+
+        [Fact]
         public void ACatalogueOpensAsItsTreeAndClosesWhenTheCatalogueIsRemoved()
         {
             var state = OpenSample();

@@ -240,6 +240,13 @@ namespace garmeTro.Tests.Designer
 
             state.CurrentWorkbook.Model.ReferencedEquipmentTypes.Children[0].Title = "Valve";
             Assert.Equal("(Valve)", form.EquipmentTypeName);
+
+            var titles = new List<string>();
+            form.PropertyChanged += (s, e) => titles.Add(e.PropertyName);
+            form.Node.IsDirty = false;
+            form.LanguageLibraryViewModel.CurrentLanguage[form.Node.Id]["Title"].PropertyValue = "Pump check";
+            Assert.True(form.Node.IsDirty);
+            Assert.Contains("Title", titles);
         }
     }
 }

@@ -88,6 +88,9 @@ namespace garmeTro.Tests.Designer
             Assert.True(model.IsActivity);
             Assert.Equal(question.Id, model.ActivityObservationId);
             Assert.Same(question.Observation, form.ActivityResultObservation);
+            form.ActivityResultObservation = null;
+            Assert.Equal(Guid.Empty, model.ActivityObservationId);
+            form.ActivityResultObservation = question.Observation;
             Assert.True(((Headline)headline.Node).IsRepeatable);
             Assert.True(!question.Observation.IsMandatory && question.Observation.IsReadOnly);
             Assert.Equal(new[] { 0.9, 2, 3 }, new[] { answer.ObservationDetail.LikelihoodToFail, answer.ObservationDetail.PriorityFactor, answer.ObservationDetail.Rating });

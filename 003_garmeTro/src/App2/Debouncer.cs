@@ -18,6 +18,7 @@ private Timer timer;
 
 private object pendingSender;
 private TArgs pendingArgs;
+private bool pending;
 
 private IMvxMainThreadDispatcher dispatcher;
 
@@ -38,6 +39,7 @@ lock(this)
 {
 pendingSender=sender;
 pendingArgs=args;
+pending=true;
 }
 if(timer==null)
 {
@@ -55,12 +57,16 @@ object sender;
 TArgs args;
 lock(this)
 {
+// A Submit that stored its pair just before this callback ran has already been delivered here, so
+// the timer it re-armed finds nothing pending and delivers nothing.
+if(!pending)return;
 sender=pendingSender;
 args=pendingArgs;
 // Cleared under the lock so a Submit racing the callback starts a fresh pending pair instead of
 // being lost or delivered twice.
 pendingSender=null;
 pendingArgs=null;
+pending=false;
 }
 if(dispatchOnMainThread)
 {

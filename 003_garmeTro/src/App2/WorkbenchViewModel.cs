@@ -326,8 +326,6 @@ namespace App2
 					// changed. A later Save then writes next to the source file and does not
 					// overwrite it.
 					_workbookService.CurrentFilePath = _fileSystemService.ChangeExtension(sopFilePath, EmbeddedStrings.GetString(987));
-					var workbookLoader = new WorkbookLoader(_fileSystemService, _applicationService, _workbookService);
-					workbookLoader.LoadWorkbook(_fileDialogService.FileName);
 				}
 				catch (Exception e)
 				{

@@ -24,12 +24,12 @@ string fullPath=fileSystem.GetFullPath(path);
 if(!fileSystem.FileExists(fullPath))return;
 if(fileSystem.GetFileExtension(fullPath)!=EmbeddedStrings.GetString(987))return;
 var workbook=workbookService.Load(fullPath);
-// The current workbook is replaced even when Load returns null, which clears it while the path
-// below is still recorded.
+// A load that gives no workbook keeps the open one and its path.
+if(workbook==null)return;
 stateService.CurrentWorkbook=workbook;
 // A freshly loaded workbook is marked clean so the session does not report unsaved changes
 // straight after opening.
-if(workbook!=null)workbook.Model.IsDirty=false;
+workbook.Model.IsDirty=false;
 stateService.CurrentFilePath=fullPath;
 }
 }

@@ -85,6 +85,7 @@ namespace garmeTro.Designer.Core.ViewModels
 			{ 
 				if (currentLanguage == value) return;
 				currentLanguage = value;
+				RaisePropertyChanged("CurrentLanguage");
 				// Notifies the culture property, so bindings to CurrentCulture also refresh when
 				// only the language changes.
 				RaisePropertyChanged("CurrentCulture");
@@ -99,6 +100,7 @@ namespace garmeTro.Designer.Core.ViewModels
 			{ 
 				if (defaultLanguage == value) return;
 				defaultLanguage = value;
+				RaisePropertyChanged("DefaultLanguage");
 				RaisePropertyChanged("DefaultCulture");
 			}
 		}

@@ -86,7 +86,7 @@ namespace garmeTro.Designer.Core.ViewModels
                 // elsewhere.
                 if (_ActivityResultObservation == value) return;
                 _ActivityResultObservation = value;
-                ((LocalizedForm)this.Node).ActivityObservationId = value.Id;
+                ((LocalizedForm)this.Node).ActivityObservationId = value == null ? System.Guid.Empty : value.Id;
                 RaisePropertyChanged("ActivityResultObservation");
             }
         }

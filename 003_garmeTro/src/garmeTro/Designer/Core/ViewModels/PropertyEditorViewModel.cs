@@ -59,7 +59,8 @@ namespace garmeTro.Designer.Core.ViewModels
 				if (newObservable != null)
 				{
 					newObservable.CollectionChanged += OnSelectionChanged;
-					Selection = newObservable.FirstOrDefault();
+					// Only exactly one selected item is edited, as in OnSelectionChanged.
+					Selection = newObservable.Count == 1 ? newObservable[0] : null;
 				}
 			} 
 			else Selection = null;

@@ -178,13 +178,13 @@ namespace garmeTro.Designer.Core.ViewModels.Core
 
         /// <summary>
         /// Handlers are removed and re-added because this runs on every Title read and write, and a
-        /// plain += would stack duplicates.
+        /// plain += would stack duplicates. The handler is added after the seeding, so seeding is
+        /// not an edit.
         /// </summary>
         private void EnsureTitleAsLocalizedProperty()
         {
             LocalizedTitle = EnsureNodeIsLocalizedProperty(nameof(Title));
             LocalizedTitle.PropertyChanged -= LocalizedTitleOnPropertyChanged;
-            LocalizedTitle.PropertyChanged += LocalizedTitleOnPropertyChanged;
             // An empty entry for the current language is seeded from the node's plain Title, so a
             // language with no translation starts from the node's text.
             if (string.IsNullOrEmpty(LocalizedTitle.PropertyValue))
@@ -194,17 +194,19 @@ namespace garmeTro.Designer.Core.ViewModels.Core
                     LocalizedTitle.PropertyValue = Node.Title;
                 }
             }
+            LocalizedTitle.PropertyChanged += LocalizedTitleOnPropertyChanged;
         }
 
         /// <summary>
-        /// Forwards edits made straight on the localized property through the Title setter, so the
-        /// node is marked dirty and bindings refresh.
+        /// Edits made straight on the localized property mark the node dirty and refresh bindings,
+        /// as the Title setter does; going through the setter would find the value already equal.
         /// </summary>
         private void LocalizedTitleOnPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(LocalizedProperty.PropertyValue))
             {
-                Title = LocalizedTitle.PropertyValue;
+                Node.IsDirty = true;
+                RaisePropertyChanged(() => Title);
             }
         }
         
@@ -212,7 +214,8 @@ namespace garmeTro.Designer.Core.ViewModels.Core
         {
             if (e.PropertyName == nameof(LocalizedProperty.PropertyValue))
             {
-                Description = LocalizedDescription.PropertyValue;
+                Node.IsDirty = true;
+                RaisePropertyChanged(() => Description);
             }
         }
 
@@ -221,7 +224,6 @@ namespace garmeTro.Designer.Core.ViewModels.Core
             LocalizedDescription = EnsureNodeIsLocalizedProperty(nameof(Description));
             // Same unsubscribe-then-subscribe rule as the title, to avoid duplicate handlers.
             LocalizedDescription.PropertyChanged -= LocalizedDescriptionOnPropertyChanged;
-            LocalizedDescription.PropertyChanged += LocalizedDescriptionOnPropertyChanged;
             if (string.IsNullOrEmpty(LocalizedDescription.PropertyValue))
             {
                 if (!string.IsNullOrEmpty(Node.Description))
@@ -229,6 +231,7 @@ namespace garmeTro.Designer.Core.ViewModels.Core
                     LocalizedDescription.PropertyValue = Node.Description;
                 }
             }
+            LocalizedDescription.PropertyChanged += LocalizedDescriptionOnPropertyChanged;
         }
 
         /// <summary>

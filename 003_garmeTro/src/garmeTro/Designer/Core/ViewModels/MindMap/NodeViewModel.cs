@@ -518,16 +518,17 @@ namespace garmeTro.Designer.Core.ViewModels.MindMap
         /// </summary>
         public IEnumerable<NodeViewModel> GetFirstLevelDescendantsWithVisualIndex()
         {
-            // Visible descendants match and stop the descent. Hidden ones are passed through so
-            // their children are searched. This numbers the nearest visible descendants as if they
-            // were direct children.
-            return GetDescendants(vm => vm.IsVisible, vm => !vm.IsVisible).Cast<NodeViewModel>();
+            // Visible descendants with a visible index match and stop the descent. Visible ones
+            // without an index are passed through so their children are searched, as VisualPath
+            // skips them. Hidden ones are left out with their children, which are hidden too.
+            return GetDescendants(vm => vm.IsVisible && vm is NodeViewModel n && n.HasVisibleIndex,
+                vm => vm.IsVisible && !(vm is NodeViewModel n && n.HasVisibleIndex)).Cast<NodeViewModel>();
         }
 
         /// <summary>
         /// Numbering restarts at 1 for each node's visible first-level descendants. For example, if
-        /// the children are A(visible), B(hidden, with visible child D) and C(visible), then A gets
-        /// 1, D gets 2 and C gets 3.
+        /// the children are A(index), B(no index, with child D that has an index) and C(index), then
+        /// A gets 1, D gets 2 and C gets 3.
         /// </summary>
         public void UpdateVisualIndexes()
         {
@@ -833,11 +834,15 @@ namespace garmeTro.Designer.Core.ViewModels.MindMap
 
         private void CurrentLanguage_CurrentCultureChanged(object sender, System.Globalization.CultureInfo e)
         {
-            // The cached properties are dropped so the next Ensure call picks up the property for
-            // the new language. Handlers on the old properties stay attached.
+            // The cached properties are dropped, and their handlers taken off, so the next Ensure
+            // call picks up the property for the new language.
+            if (this.titleLocalizedString != null)
+                this.titleLocalizedString.PropertyChanged -= TitleLocalizedString_PropertyChanged;
             this.titleLocalizedString = null;
             EnsureTextSet();
             RaisePropertyChanged("Title");
+            if (descriptionLocalizedString != null)
+                descriptionLocalizedString.PropertyChanged -= DescriptionLocalizedString_PropertyChanged;
             descriptionLocalizedString = null;
             EnsureDetailsSet();
             RaisePropertyChanged("Description");
@@ -871,7 +876,9 @@ namespace garmeTro.Designer.Core.ViewModels.MindMap
 
         private NodeViewModel GetNearestParent()
         {
-            var parent = VisualPath.LastOrDefault();
+            // VisualPath ends with this node when it has a visible index itself; its own number is
+            // given by the ancestor above it.
+            var parent = VisualPath.LastOrDefault(vm => vm != this);
             // When no ancestor has a visible index, the root does the renumbering.
             return parent ?? (NodeViewModel)Root;
         }

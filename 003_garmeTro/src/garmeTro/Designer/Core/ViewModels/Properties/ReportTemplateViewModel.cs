@@ -276,7 +276,7 @@ namespace garmeTro.Designer.Core.ViewModels.Properties
             }
 
             // Automatically append endpoint (lowercase only)
-            url = url.ToLower().Replace("&language=", null);
+            url = System.Text.RegularExpressions.Regex.Replace(url.ToLower(), "&language=[^&]*", string.Empty);
             // The case-insensitive check keeps the endpoint from being added twice. Normalising an
             // already normalised address leaves it as it is, apart from lower-casing.
             var endpoint = "/ReportServer/api/core/export";

@@ -78,8 +78,8 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.FieldTypes
 
                 this.UndoRedoService.ExecuteCommand(cmd, null);
                 
-                // Raised after the command executes; undo and redo change the field type directly
-                // and are not followed by this notification.
+                // Raised after the command executes; on undo and redo the field type's own change
+                // notification reaches the view through the base class's field type relay.
                 RaisePropertyChanged(() => FilterFindings);
             }
         }

@@ -78,7 +78,7 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels
                 }
 
                 var oldValue = Observation.IsReadOnly;
-                var action = new RelayCommand("IsMandatory",
+                var action = new RelayCommand("IsReadOnly",
                     o => Observation.IsReadOnly = value,
                     o => Observation.IsReadOnly = oldValue, null);
                 UndoRedoService.ExecuteCommand(action, null);
