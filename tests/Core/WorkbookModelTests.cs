@@ -38,6 +38,8 @@ namespace garmeTro.Tests.Core
             Assert.Same(copy.AvailableVobs[0], copy.AvailableVobs[0].Children[0].GetParent());
             Assert.Equal("Pump", copy.ReferencedEquipmentTypes.Children.Single().Title);
             Assert.Equal("a.jpg", copy.PictureCollection.Single().FileName);
+            Assert.NotNull(setup.PictureCollection[0].InternalFileName);
+            Assert.Equal(setup.PictureCollection[0].InternalFileName, copy.PictureCollection.Single().InternalFileName);
             Assert.Null(copy.PictureCollection.Single().Data);
             Assert.False(copy.IsDirty);
         }
@@ -66,6 +68,12 @@ namespace garmeTro.Tests.Core
             Assert.False(answer.IsDirty);
             setup.AvailableVobs[0].Children[0].Title = "Rust";
             Assert.True(setup.IsDirty);
+
+            var library = new LibSetup();
+            var changed = new System.Collections.Generic.List<string>();
+            library.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            library.EquipmentTypes = new EquipmentTypes();
+            Assert.Contains("EquipmentTypes", changed);
         }
 
         [Fact]
@@ -110,6 +118,14 @@ namespace garmeTro.Tests.Core
             language.LocalizedEntities = new System.Collections.ObjectModel.ObservableCollection<LocalizedEntity> { entity };
             Assert.Same(entity, language[entity.EntityId]);
             Assert.Null(language[System.Guid.Empty]);
+            var other = new LocalizedEntity(System.Guid.NewGuid());
+            language.LocalizedEntities[0] = other;
+            Assert.Same(other, language[other.EntityId]);
+
+            other.AddProperty(new LocalizedProperty("Title"));
+            other.LocalizedProperties = new System.Collections.ObjectModel.ObservableCollection<LocalizedProperty> { new LocalizedProperty("Description") };
+            Assert.NotNull(other["Description"]);
+            Assert.Null(other["Title"]);
         }
 
         [Fact]

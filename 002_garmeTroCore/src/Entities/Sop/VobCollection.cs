@@ -67,6 +67,13 @@ namespace garmeTro.Core.Entities.Sop
             item.SetParent(_parent);
         }
 
+        protected override void SetItem(int index, Vob item)
+        {
+            this[index].SetParent(null);
+            base.SetItem(index, item);
+            item.SetParent(_parent);
+        }
+
         /// <summary>
         /// Parents are cleared first, because after base.ClearItems the items can no longer be
         /// enumerated.

@@ -14,7 +14,7 @@ namespace garmeTro.Core.Entities.Sop.Entities
 		byte[] _data;
 		byte[] _thumb;
 		string _extension;
-		string _internalFileName = Guid.NewGuid().ToString();
+		protected string _internalFileName = Guid.NewGuid().ToString();
 		string _internalThumbName = Guid.NewGuid().ToString();
 
 		protected ImageBase()

@@ -17,8 +17,6 @@ namespace garmeTro.Core.Entities.Sop.Entities
         /// </summary>
         bool _isMerged = false;
 
-        string _fileName;
-
         /// <summary>
         /// These lists hold only ids of related items, not the items themselves.
         /// </summary>
@@ -56,13 +54,13 @@ namespace garmeTro.Core.Entities.Sop.Entities
         {
             get
             {
-                return _fileName;
+                return _internalFileName;
             }
             set
             {
                 // Unlike the other properties this raises no change notification, so bindings are
                 // not refreshed when the file name changes.
-                _fileName = value;
+                _internalFileName = value;
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Platform;
 
@@ -26,9 +27,10 @@ namespace garmeTro.Core.Entities.Sop.Localisation {
         #region Constructors
 
         public Language() {
+            _localizedEntities.CollectionChanged += OnLocalizedEntitiesChanged;
         }
 
-        public Language(string cultureId) {
+        public Language(string cultureId) : this() {
             Culture = cultureId;
         }
         #endregion
@@ -53,7 +55,9 @@ namespace garmeTro.Core.Entities.Sop.Localisation {
             get { return _localizedEntities; }
             set {
                 if (_localizedEntities == value) return;
+                _localizedEntities.CollectionChanged -= OnLocalizedEntitiesChanged;
                 _localizedEntities = value;
+                _localizedEntities.CollectionChanged += OnLocalizedEntitiesChanged;
                 // A replaced collection must rebuild the dictionary, or lookups would keep
                 // answering from the old list.
                 _localizedEntityRegistry.Clear();
@@ -111,10 +115,17 @@ namespace garmeTro.Core.Entities.Sop.Localisation {
             AttachEntityCollectionHandlers(LocalizedEntities);
         }
 
+        /// <summary>
+        /// Any edit of the list, also one made straight on it, drops the registry, which is then
+        /// rebuilt on the next lookup.
+        /// </summary>
+        private void OnLocalizedEntitiesChanged(object sender, NotifyCollectionChangedEventArgs e) {
+            _localizedEntityRegistry.Clear();
+        }
+
         private void EnsureHashRegistry() {
-            // The rebuild only runs when the counts differ, so a list edited in place with no
-            // change in count keeps the old entries. Duplicate EntityIds in the list make Add
-            // throw.
+            // The rebuild runs when the counts differ, which includes a registry dropped by an
+            // edit of the list. Duplicate EntityIds in the list make Add throw.
             if (_localizedEntityRegistry.Count == _localizedEntities.Count) return;
             _localizedEntityRegistry.Clear();
             if (_localizedEntities == null) return;

@@ -359,8 +359,8 @@ namespace garmeTro.Core.Entities.Sop.Nodes
 			{
 				return localizationRoot.GetLocalizedString(this, propertyName);
 			}
-			// Falls back to the untranslated Title whatever property was asked for.
-			return Title;
+			// Falls back to the untranslated Description when it is asked for, else to the Title.
+			return propertyName == "Description" ? Description : Title;
 		}
 	}
 }

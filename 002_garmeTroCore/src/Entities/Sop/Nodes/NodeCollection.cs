@@ -43,6 +43,13 @@ namespace garmeTro.Core.Entities.Sop.Nodes
             item.SetParent(_parent);
         }
 
+        protected override void SetItem(int index, Node item)
+        {
+            this[index].SetParent(null);
+            base.SetItem(index, item);
+            item.SetParent(_parent);
+        }
+
         protected override void ClearItems()
         {
             foreach (var child in this)

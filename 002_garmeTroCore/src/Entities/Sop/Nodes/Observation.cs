@@ -62,6 +62,7 @@ namespace garmeTro.Core.Entities.Sop.Nodes
             {
                 _isMandatory = value;
                 RaisePropertyChanged("IsMandatory");
+                IsAnwerNeeded = IsMandatory && !IsAnswered();
             }
         }
 
