@@ -83,6 +83,15 @@ namespace garmeTro.Tests.Reporting
         }
 
         [Fact]
+        public void ARepeatableHeadlineIsATableParentButNotARepeatedHeadline()
+        {
+            var table = ReportHost.Load("Headlines", "Headline", _file, "true", "").Table;
+
+            var readings = table.Rows.Cast<DataRow>().Single(r => Equals(r["Title"], "Readings"));
+            Assert.Equal(new object[] { true, false }, new[] { readings["IsTableParent"], readings["IsRepeatedHeadline"] });
+        }
+
+        [Fact]
         public void AQuestionWithNeitherHeadlineNorChapterAboveItHasNoParent()
         {
             var open = Mvx.Resolve<IWorkbookService>().Load(_file);

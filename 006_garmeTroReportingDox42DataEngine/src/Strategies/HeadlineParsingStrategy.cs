@@ -146,7 +146,7 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
             headlineRow[TableFields.Title] = new SopParsingHelper().GetTitleDependingOnPrintOptions(headline);
             headlineRow[TableFields.PrintOption] = headline.PrintOption;
             headlineRow[TableFields.ParentId] = path.OfType<Chapter>().First().Id;
-            headlineRow[TableFields.IsRepeatedHeadline] = headline.IsRepeatable;
+            headlineRow[TableFields.IsRepeatedHeadline] = headline.IsRepeated;
             headlineRow[TableFields.IsTableParent] = headline.IsRepeatable;
             // Repeated headlines share their parent's Id as GroupId, so all repeats fall into one
             // group; other headlines form a group of their own.
