@@ -48,9 +48,9 @@ namespace garmeTro.Designer.Core.ViewModels.Core
                 {
                     return;
                 }
+                // The handler attached by EnsureTitleAsLocalizedProperty marks the node dirty and
+                // raises Title.
                 LocalizedTitle.PropertyValue = value;
-                Node.IsDirty = true;
-                RaisePropertyChanged(() => Title);
             }
         }
 
@@ -69,9 +69,9 @@ namespace garmeTro.Designer.Core.ViewModels.Core
                 {
                     return;
                 }
+                // As for Title, the localized property's handler marks the node dirty and raises
+                // Description.
                 LocalizedDescription.PropertyValue = value;
-                Node.IsDirty = true;
-                RaisePropertyChanged(() => Description);
             }
         }
 
@@ -198,8 +198,8 @@ namespace garmeTro.Designer.Core.ViewModels.Core
         }
 
         /// <summary>
-        /// Edits made straight on the localized property mark the node dirty and refresh bindings,
-        /// as the Title setter does; going through the setter would find the value already equal.
+        /// Every change of the localized property, through the Title setter or made straight on
+        /// it, marks the node dirty and refreshes bindings.
         /// </summary>
         private void LocalizedTitleOnPropertyChanged(object sender, PropertyChangedEventArgs e)
         {

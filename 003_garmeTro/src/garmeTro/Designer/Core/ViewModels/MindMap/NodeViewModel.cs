@@ -521,8 +521,8 @@ namespace garmeTro.Designer.Core.ViewModels.MindMap
             // Visible descendants with a visible index match and stop the descent. Visible ones
             // without an index are passed through so their children are searched, as VisualPath
             // skips them. Hidden ones are left out with their children, which are hidden too.
-            return GetDescendants(vm => vm.IsVisible && vm is NodeViewModel n && n.HasVisibleIndex,
-                vm => vm.IsVisible && !(vm is NodeViewModel n && n.HasVisibleIndex)).Cast<NodeViewModel>();
+            Func<INodeViewModel, bool> hasVisibleIndex = vm => vm is NodeViewModel n && n.HasVisibleIndex;
+            return GetDescendants(vm => vm.IsVisible && hasVisibleIndex(vm), vm => vm.IsVisible && !hasVisibleIndex(vm)).Cast<NodeViewModel>();
         }
 
         /// <summary>
