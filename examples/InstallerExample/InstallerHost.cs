@@ -1,5 +1,5 @@
 // The bootstrapper UI host's part, done here because the host is not rebuilt: composes 007's system-validation
-// items with MEF and the five "Evnonex.*" exports, runs their OnLoad, and loads 001's LicenseValidator by type.
+// items with MEF and the five "Evnonex.*" exports, runs their OnLoad, and loads Evnonex.DummyLicenseValidator's LicenseValidator by type.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
