@@ -103,10 +103,9 @@ namespace garmeTro.Core.Services
                                     new TypeNameConverter(xmlSettings.IncludeAssemblyVersionInTypeName,
                                                                                   xmlSettings.IncludeCultureInTypeName,
                                                                                   xmlSettings.IncludePublicKeyTokenInTypeName);
-            var namespaceFixedTypeNameConverter = typeNameConverter;
             var simpleValueConverter = xmlSettings.AdvancedSettings.SimpleValueConverter ??
                                                       new SimpleValueConverter(xmlSettings.Culture,
-                                                                               namespaceFixedTypeNameConverter);
+                                                                               typeNameConverter);
 
             var xmlWriterSettings = new System.Xml.XmlWriterSettings
             {
@@ -116,8 +115,8 @@ namespace garmeTro.Core.Services
                 Indent = true
             };
             var xmlReaderSettings = new System.Xml.XmlReaderSettings();
-            var xmlReader = new DefaultXmlReader(namespaceFixedTypeNameConverter, simpleValueConverter, xmlReaderSettings);
-            var defaultXmlWriter = new DefaultXmlWriter(namespaceFixedTypeNameConverter, simpleValueConverter, xmlWriterSettings);
+            var xmlReader = new DefaultXmlReader(typeNameConverter, simpleValueConverter, xmlReaderSettings);
+            var defaultXmlWriter = new DefaultXmlWriter(typeNameConverter, simpleValueConverter, xmlWriterSettings);
             var specialXmlPropertySerializer = new SpecialXmlPropertySerializer(defaultXmlWriter, propertiesToIgnore);
 
             var defaultPropertyDeserializer = new XmlPropertyDeserializer(xmlReader);

@@ -22,7 +22,7 @@ namespace garmeTro.Core.Entities.Sop
 		{
 			// Returns null when no descendant has the id, and also when the match is not of type
 			// T; with duplicate ids the first in descendant order wins.
-			return GetDescendants().FirstOrDefault(cda => cda.Id == id) as T;
+			return GetDescendants().FirstOrDefault(node => node.Id == id) as T;
 		}
 	}
 }

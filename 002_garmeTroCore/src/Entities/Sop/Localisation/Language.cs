@@ -87,7 +87,7 @@ namespace garmeTro.Core.Entities.Sop.Localisation {
             _localizedEntityRegistry[localizedEntity.EntityId] = localizedEntity;
             var previousInstance = _localizedEntities.FirstOrDefault(le => le.EntityId == localizedEntity.EntityId);
             if (previousInstance != null) {
-                var removed = _localizedEntities.Remove(previousInstance);
+                _localizedEntities.Remove(previousInstance);
                 Mvx.Trace(MvxTraceLevel.Warning, "Replacearing already exsiting localization of {0}", previousInstance.EntityId);
                 var previousValues = "Previous properties: " + string.Join(",",
                     previousInstance.LocalizedProperties.Select(p => string.Format("{0}={1}", p.PropertyName, p.PropertyValue)));

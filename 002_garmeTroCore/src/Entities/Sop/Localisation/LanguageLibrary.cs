@@ -29,7 +29,7 @@ namespace garmeTro.Core.Entities.Sop.Localisation {
                 if (_DefaultLanguage == value) return;
                 // Creating a CultureInfo checks the name and throws for an unknown culture before
                 // anything is stored; null is let through.
-                var x = value == null ? null : new CultureInfo(value);
+                var culture = value == null ? null : new CultureInfo(value);
                 _DefaultLanguage = value;
                 RaisePropertyChanged("DefaultLanguage");
             }
@@ -77,8 +77,8 @@ namespace garmeTro.Core.Entities.Sop.Localisation {
         public void RemoveLanguage(string languageId) {
             EnsureHashRegistry();
             if (!_languageRegistry.ContainsKey(languageId)) return;
-            var removed = _languageRegistry.Remove(languageId);
-            removed = _languages.Remove(_languages.FirstOrDefault((lang) => lang.Culture.Equals(languageId)));
+            _languageRegistry.Remove(languageId);
+            _languages.Remove(_languages.FirstOrDefault((lang) => lang.Culture.Equals(languageId)));
             if (DefaultLanguage != languageId) return;
             if (_languages.Count == 0) {
                 // Removing the default language resets the default to the first one left.

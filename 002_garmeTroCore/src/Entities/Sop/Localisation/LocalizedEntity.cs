@@ -69,8 +69,8 @@ namespace garmeTro.Core.Entities.Sop.Localisation {
         public void RemoveProperty(string propertyName) {
             EnsureHashRegistry();
             if (!_propertyRegistry.ContainsKey(propertyName)) return;
-            var removed = _propertyRegistry.Remove(propertyName);
-            removed = _localizedProperties.Remove(_localizedProperties.FirstOrDefault((property) => property.PropertyName.Equals(propertyName)));
+            _propertyRegistry.Remove(propertyName);
+            _localizedProperties.Remove(_localizedProperties.FirstOrDefault((property) => property.PropertyName.Equals(propertyName)));
         }
 
         public override void AttachHandlers() {

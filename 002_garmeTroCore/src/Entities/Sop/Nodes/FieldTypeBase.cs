@@ -93,8 +93,7 @@ namespace garmeTro.Core.Entities.Sop.Nodes
 			{
 				return false;
 			}
-			var isEqual = object.Equals(_fieldTypeIdentifier, fieldType.FieldTypeIdentifier);
-			return isEqual;
+			return object.Equals(_fieldTypeIdentifier, fieldType.FieldTypeIdentifier);
 		}
 
 		/// <summary>

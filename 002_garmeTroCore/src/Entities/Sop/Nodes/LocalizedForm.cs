@@ -22,23 +22,23 @@ namespace garmeTro.Core.Entities.Sop.Nodes
 		}
 
 
-		private Guid _selectedEquipmentType;
+		private Guid _equipmentTypeId;
 
 		public Guid EquipmentTypeId
 		{
 			get 
 			{
-				return _selectedEquipmentType;
+				return _equipmentTypeId;
 			}
 			set 
 			{
 				// An equal assignment returns early, so bindings see no event for a no-op set.
-				if (value == _selectedEquipmentType) 
+				if (value == _equipmentTypeId) 
 				{
 					return;
 				}
 
-				_selectedEquipmentType = value;
+				_equipmentTypeId = value;
 				RaisePropertyChanged(() => EquipmentTypeId); 
 			}
 		}

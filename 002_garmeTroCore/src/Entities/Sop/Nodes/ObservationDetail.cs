@@ -104,18 +104,18 @@ namespace garmeTro.Core.Entities.Sop.Nodes
 
                 // Both old states stay false when there is no parent, so no answered-changed event
                 // can fire for an orphan detail.
+                var oldQuestionAnswer = false;
                 var oldAnswer = false;
-                var oldGroupAnswer = false;
 
                 // The parent is read once before the change and reused afterwards, so before and
                 // after are compared on the same node.
-                var p = GetParent();
-                if (p != null)
+                var parent = GetParent();
+                if (parent != null)
                 {
                     // Captured before the field is assigned; reading them later would make old and
                     // new equal and suppress the events.
-                    oldAnswer = p.IsAnswered();
-                    oldGroupAnswer = IsAnswered();
+                    oldQuestionAnswer = parent.IsAnswered();
+                    oldAnswer = IsAnswered();
                 }
 
                 _isSelected = value;
@@ -125,17 +125,17 @@ namespace garmeTro.Core.Entities.Sop.Nodes
                 OnAnswerChanged(this);
 
                 //check for groups
-                var groupNewAnswer = false;
                 var newAnswer = false;
-                if (p != null)
+                var newQuestionAnswer = false;
+                if (parent != null)
                 {
-                    newAnswer = p.IsAnswered();
-                    groupNewAnswer = IsAnswered();
+                    newQuestionAnswer = parent.IsAnswered();
+                    newAnswer = IsAnswered();
                 }
                 // The parent's before/after states go to the question event and this detail's own
                 // states to the detail event.
-                CheckGroupAnsweredChanged(oldAnswer, newAnswer);
-                CheckAnsweredChanged(oldGroupAnswer, groupNewAnswer);
+                CheckGroupAnsweredChanged(oldQuestionAnswer, newQuestionAnswer);
+                CheckAnsweredChanged(oldAnswer, newAnswer);
             }
         }
 
@@ -149,13 +149,13 @@ namespace garmeTro.Core.Entities.Sop.Nodes
                 if (_value == value)
                     return;
 
+                var oldQuestionAnswer = false;
                 var oldAnswer = false;
-                var oldGroupAnswer = false;
-                var p = GetParent();
-                if (p != null)
+                var parent = GetParent();
+                if (parent != null)
                 {
-                    oldAnswer = p.IsAnswered();
-                    oldGroupAnswer = IsAnswered();
+                    oldQuestionAnswer = parent.IsAnswered();
+                    oldAnswer = IsAnswered();
                 }
 
                 _value = value;
@@ -163,16 +163,16 @@ namespace garmeTro.Core.Entities.Sop.Nodes
                 OnAnswerChanged(this);
 
                 //check for groups
-                var groupNewAnswer = false;
                 var newAnswer = false;
-                if (p != null)
+                var newQuestionAnswer = false;
+                if (parent != null)
                 {
-                    newAnswer = p.IsAnswered();
-                    groupNewAnswer = IsAnswered();
+                    newQuestionAnswer = parent.IsAnswered();
+                    newAnswer = IsAnswered();
 
                 }
-                CheckGroupAnsweredChanged(oldAnswer, newAnswer);
-                CheckAnsweredChanged(oldGroupAnswer, groupNewAnswer);
+                CheckGroupAnsweredChanged(oldQuestionAnswer, newQuestionAnswer);
+                CheckAnsweredChanged(oldAnswer, newAnswer);
             }
         }
 
@@ -211,7 +211,7 @@ namespace garmeTro.Core.Entities.Sop.Nodes
             base.Reset();
             // The parent's field type decides what a cleared value looks like; throws when the
             // parent is missing or not an Observation.
-            GetForm().FieldType.Reset(this);
+            GetObservation().FieldType.Reset(this);
         }
 
         /// <summary>
@@ -222,14 +222,14 @@ namespace garmeTro.Core.Entities.Sop.Nodes
         {
             // Validity depends on the parent's field type, so the same value can count as answered
             // under one form and not another.
-            return GetForm().FieldType.IsValidAnswer(this);
+            return GetObservation().FieldType.IsValidAnswer(this);
         }
 
         /// <summary>
         /// Throws ArgumentException rather than returning null, so Reset and IsAnswered cannot run
         /// on an orphaned detail.
         /// </summary>
-        Observation GetForm()
+        Observation GetObservation()
         {
             if (GetParent() == null)
                 throw new System.ArgumentException("ObservationDetail must have a parent");

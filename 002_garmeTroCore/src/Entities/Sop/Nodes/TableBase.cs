@@ -125,9 +125,9 @@ namespace garmeTro.Core.Entities.Sop.Nodes
         /// </summary>
         public override IEnumerable<Node> GetDescendants(Func<Node, bool> matchFunc, Func<Node, bool> recursiveFunc)
         {
-            foreach (var ancestor in base.GetDescendants(matchFunc, recursiveFunc))
+            foreach (var descendant in base.GetDescendants(matchFunc, recursiveFunc))
             {
-                yield return ancestor;
+                yield return descendant;
             }
 
             foreach (var repeatedHeadline in GetDescendants(RepeatedHeadlines, matchFunc, recursiveFunc))

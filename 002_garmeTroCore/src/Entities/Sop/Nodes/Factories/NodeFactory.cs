@@ -31,8 +31,7 @@ namespace garmeTro.Core.Entities.Sop.Nodes.Factories
 			node.AttachHandlers ();
 
 			// Each call gives a new id, so two instances from one factory never share an id.
-			var newGuid = Guid.NewGuid ();
-			node.Id = newGuid;
+			node.Id = Guid.NewGuid ();
 			return node;
 		}
 
