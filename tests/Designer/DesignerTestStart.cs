@@ -25,7 +25,7 @@ namespace garmeTro.Tests.Designer
             Directory.CreateDirectory(Folder);
             View = new ConsoleView(Output);
             DesignerSetup.Initialize(View);
-            Mvx.RegisterSingleton<ILocalizationService>(new LocalizationService2(null));
+            Mvx.RegisterSingleton<ILocalizationService>(new LocalizationService(null));
         }
 
         /// <summary>Saves the sample workbook (changed by extend first) and opens it as the designer does.</summary>

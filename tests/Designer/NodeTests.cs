@@ -182,7 +182,7 @@ namespace garmeTro.Tests.Designer
             Assert.False(hint.SetPictureCommand.CanExecute());
 
             // The confirmation's texts come from the text provider, which has no translations here.
-            hint.LocalizationService = new LocalizationService2(new NoTranslations());
+            hint.LocalizationService = new LocalizationService(new NoTranslations());
             hint.RemovePictureCommand.Execute();
             Assert.Same(picture, hint.HintPicture);
             View.YesNoAnswers.Enqueue(true);

@@ -33,7 +33,7 @@ namespace garmeTro.Designer.Core
             Mvx.RegisterType<IUndoRedoService, UndoRedoService>();
             Mvx.RegisterSingleton<LicenseService>(() => Mvx.IocConstruct<LicenseManager>());
             Mvx.RegisterSingleton<IStateService>(() => Mvx.IocConstruct<DesignerStateService>());
-            Mvx.RegisterSingleton<ILocalizationService>(() => Mvx.IocConstruct<LocalizationService2>());
+            Mvx.RegisterSingleton<ILocalizationService>(() => Mvx.IocConstruct<LocalizationService>());
             Mvx.RegisterSingleton<IValidationService>(() => Mvx.IocConstruct<ItemsProvider>());
             Mvx.RegisterSingleton<IFieldTypeRegistry>(() => Mvx.IocConstruct<FieldTypeRegistry>());
             Mvx.RegisterSingleton<IFieldTypeViewModelRegistry>(() => Mvx.IocConstruct<FieldTypeViewModelRegistry>());

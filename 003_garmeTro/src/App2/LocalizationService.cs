@@ -12,12 +12,12 @@ namespace App2
     /// <summary>
     /// 	Class responsible for helping to access resource files.
     /// </summary>
-    public class LocalizationService2 : ILocalizationService
+    public class LocalizationService : ILocalizationService
     {
 
         private IMvxTextProvider _provider;
 
-        public LocalizationService2(IMvxTextProvider textProvider)
+        public LocalizationService(IMvxTextProvider textProvider)
         {
             _provider = textProvider;
         }
