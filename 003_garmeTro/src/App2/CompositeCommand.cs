@@ -12,16 +12,16 @@ namespace App2
     {
         readonly List<IUndoableCommand> _elements = new List<IUndoableCommand>();
 
-        private bool _isDepthFirstSaveStrategy = true;
-        private ActivityTracker _log;
+        private bool _undoInReverseOrder = true;
+        private ActivityTracker _activityTracker;
 
-        public CompositeCommand(string viewId, Action<object> onBeforeSaveAction = null, Action<object> onAfterSaveAction = null, Predicate<object> canActivateFunction = null, bool isDefaultDepthLastOperationsStrategy = true, ActivityTracker log = null)
-            : base(viewId, onBeforeSaveAction, onAfterSaveAction, canActivateFunction)
+        public CompositeCommand(string name, Action<object> executeDelegate = null, Action<object> undoDelegate = null, Predicate<object> canExecuteDelegate = null, bool undoInReverseOrder = true, ActivityTracker activityTracker = null)
+            : base(name, executeDelegate, undoDelegate, canExecuteDelegate)
         {
             // When true, Undo walks children last to first, reversing the order Execute used;
             // otherwise it undoes them in insertion order.
-            _isDepthFirstSaveStrategy = isDefaultDepthLastOperationsStrategy;
-            _log = log;
+            _undoInReverseOrder = undoInReverseOrder;
+            _activityTracker = activityTracker;
         }
 
         public IEnumerable<IUndoableCommand> ChildCommands
@@ -32,25 +32,25 @@ namespace App2
 
         public override void Refresh()
         {
-            if (_log != null)
+            if (_activityTracker != null)
             {
-                _log.BeginActivity();
+                _activityTracker.BeginActivity();
             }
             foreach (IUndoableCommand element in _elements)
             {
                 element.Refresh();
             }
-            if (_log != null)
+            if (_activityTracker != null)
             {
-                _log.EndActivity();
+                _activityTracker.EndActivity();
             }
         }
 
         public override void Execute(object parameter = null)
         {
-            if (_log != null)
+            if (_activityTracker != null)
             {
-                _log.BeginActivity();
+                _activityTracker.BeginActivity();
             }
             // Children run only if every child can execute, but the base action below runs either
             // way.
@@ -63,47 +63,47 @@ namespace App2
             }
             // The base command always receives null here, not the caller's parameter.
             base.Execute(null);
-            if (_log != null)
+            if (_activityTracker != null)
             {
-                _log.EndActivity();
+                _activityTracker.EndActivity();
             }
         }
 
-        public override void Undo(object closingDialogResult = null)
+        public override void Undo(object parameter = null)
         {
-            if (_log != null)
+            if (_activityTracker != null)
             {
-                _log.BeginActivity();
+                _activityTracker.BeginActivity();
             }
-            if (_isDepthFirstSaveStrategy)
+            if (_undoInReverseOrder)
             {
                 // Reverse order, so with children A, B, C the undo sequence is C, B, A.
                 for (int index = _elements.Count - 1; index >= 0; index--)
                 {
-                    _elements[index].Undo(closingDialogResult);
+                    _elements[index].Undo(parameter);
                 }
             }
             else
             {
                 foreach (IUndoableCommand element in _elements)
                 {
-                    element.Undo(closingDialogResult);
+                    element.Undo(parameter);
                 }
             }
             // The base undo runs after all children have been undone.
-            base.Undo(closingDialogResult);
-            if (_log != null)
+            base.Undo(parameter);
+            if (_activityTracker != null)
             {
-                _log.EndActivity();
+                _activityTracker.EndActivity();
             }
         }
 
 
-        public override bool CanExecute(object closingDialogResult = null)
+        public override bool CanExecute(object parameter = null)
         {
             // All returns true for an empty list, so a composite with no children always reports
             // it can execute.
-            return _elements.All(d => d.CanExecute(closingDialogResult));
+            return _elements.All(d => d.CanExecute(parameter));
         }
 
 
@@ -122,11 +122,11 @@ namespace App2
             return this;
         }
 
-        public CompositeCommand InsertCommand(int index, IUndoableCommand elementsForRemoveFunction)
+        public CompositeCommand InsertCommand(int index, IUndoableCommand element)
         {
-            if (elementsForRemoveFunction != null)
+            if (element != null)
             {
-                _elements.Insert(index, elementsForRemoveFunction);
+                _elements.Insert(index, element);
             }
 
             return this;

@@ -50,7 +50,7 @@ return;
 }
 // Restarting the countdown on every call pushes delivery back; with a 300 delay and calls every
 // 100, nothing fires until calls stop.
-bool changed=timer.Change(delay, Timeout.Infinite);}
+timer.Change(delay, Timeout.Infinite);}
 private void OnTimerElapsed(object state)
 {
 object sender;
@@ -70,8 +70,7 @@ pending=false;
 }
 if(dispatchOnMainThread)
 {
-IMvxMainThreadDispatcher mainThreadDispatcher=dispatcher;
-bool dispatched=mainThreadDispatcher.RequestMainThreadAction(() => { if(Requested!=null)Requested(sender, args); });
+dispatcher.RequestMainThreadAction(() => { if(Requested!=null)Requested(sender, args); });
 return;
 }
 if(Requested!=null)Requested(sender, args); }}

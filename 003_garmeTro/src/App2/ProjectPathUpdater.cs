@@ -122,7 +122,7 @@ namespace App2
 
             if (modified)
             {
-				((IMvxFileStore)_fileSystem).DeleteFile(defaultApplicationUserFilesFolder);
+				_fileSystem.DeleteFile(defaultApplicationUserFilesFolder);
 				
                 // The file is deleted first, so a shorter document leaves no trailing bytes from
                 // the old content.

@@ -24,10 +24,10 @@ namespace App2
 		#region Fields
 
 		readonly ICommandService _mainCommands;
-		readonly IStateService _workbookService;
+		readonly IStateService _stateService;
 		readonly IMvxMessenger _messenger;
 		readonly IFileDialogService _fileDialogService;
-		readonly IWorkbookService _applicationService;
+		readonly IWorkbookService _workbookService;
 		readonly IFileSystemService _fileSystemService;
 		readonly LicenseService _licensingService;
 		readonly IDialogService _dialogService;
@@ -41,15 +41,15 @@ namespace App2
 		private bool _isTextFocused;
 		private string _licenceText;
 
-		private readonly MvxSubscriptionToken _pushingFramesChanged;
+		private readonly MvxSubscriptionToken _workbookStateChangedToken;
 
 		#endregion
 
 		#region Constructor
 		
-		public WorkbenchViewModel(ICommandService mainCommands, IStateService workbookService, IMvxMessenger messenger, 
+		public WorkbenchViewModel(ICommandService mainCommands, IStateService stateService, IMvxMessenger messenger, 
 			IFileDialogService fileDialogService, 
-			IWorkbookService applicationService,
+			IWorkbookService workbookService,
 			IFileSystemService fileSystemService,
 			LicenseService licensingService,
 			IDialogService dialogService,
@@ -57,10 +57,10 @@ namespace App2
 		{
 			// Save the injected objects
 			_mainCommands = mainCommands;
-			_workbookService = workbookService;
+			_stateService = stateService;
 			_messenger = messenger;
 			_fileDialogService = fileDialogService;
-			_applicationService = applicationService;
+			_workbookService = workbookService;
 			_fileSystemService = fileSystemService;
 			_licensingService = licensingService;
 			_dialogService = dialogService;
@@ -69,7 +69,7 @@ namespace App2
 			// The token is kept in a field because the MvvmCross messenger holds subscriptions
 			// weakly by default. If the token were dropped, the subscription could be collected
 			// and the command states would stop refreshing.
-			_pushingFramesChanged = messenger.Subscribe<WorkbookStateMessage>(OnViewResourceChanged);
+			_workbookStateChangedToken = messenger.Subscribe<WorkbookStateMessage>(OnWorkbookStateChanged);
 
 		}
 
@@ -78,7 +78,7 @@ namespace App2
 		/// every command whose CanExecute depends on that state is re-evaluated. Import and
 		/// ChangeLicense are left out because their availability never changes.
 		/// </summary>
-		private void OnViewResourceChanged(WorkbookStateMessage obj)
+		private void OnWorkbookStateChanged(WorkbookStateMessage message)
 		{
 			SaveCommand.RaiseCanExecuteChanged();
 			SaveAsCommand.RaiseCanExecuteChanged();
@@ -156,7 +156,7 @@ namespace App2
 
 		private void CloseExecute()
 		{
-			_workbookService.ResetWorkbook();
+			_stateService.ResetWorkbook();
 		}
 
 		private bool CloseCanExecute()
@@ -203,7 +203,7 @@ namespace App2
 
 		private bool SaveCanExecute()
 		{
-			return _workbookService.CanSave;
+			return _stateService.CanSave;
 		}
 
 		/// <summary>
@@ -212,7 +212,7 @@ namespace App2
 		/// </summary>
 		private void SaveExecute()
 		{
-			if (!_workbookService.IsNewWorkbook)
+			if (!_stateService.IsNewWorkbook)
 			{
 				SaveFile();
 			}
@@ -239,7 +239,7 @@ namespace App2
 		{
 			// With unsaved changes the user must confirm. The default answer is No, and declining
 			// leaves the current workbook untouched.
-			if (_workbookService.IsDirty)
+			if (_stateService.IsDirty)
 			{
 				if (!MessageBoxService.ShowYesNoQuestionBox(EmbeddedStrings.GetString(44627), EmbeddedStrings.GetString(44726), MessageBoxResult.No))
 				{
@@ -256,7 +256,7 @@ namespace App2
 			{
 				try
 				{
-					var workbookLoader = new WorkbookLoader(_fileSystemService, _applicationService, _workbookService);
+					var workbookLoader = new WorkbookLoader(_fileSystemService, _workbookService, _stateService);
 					workbookLoader.LoadWorkbook(_fileDialogService.FileName);
 				}
 				catch (Exception e)
@@ -292,7 +292,7 @@ namespace App2
 
 		private void ImportExecute()
 		{
-			if (_workbookService.IsDirty)
+			if (_stateService.IsDirty)
 			{
 				if (!MessageBoxService.ShowYesNoQuestionBox(EmbeddedStrings.GetString(44627), EmbeddedStrings.GetString(44726), MessageBoxResult.No))
 				{
@@ -311,21 +311,21 @@ namespace App2
 					if (!_fileSystemService.FileExists(sopFilePath)) return;
 					// check file extension
 
-					if (((IFileStore)_fileSystemService).GetFileExtension(sopFilePath) != EmbeddedStrings.GetString(44946)) return;
+					if (_fileSystemService.GetFileExtension(sopFilePath) != EmbeddedStrings.GetString(44946)) return;
                     // The converter extracts into the temporary folder, so it must exist before
                     // OpenSop runs.
                     var tempPath = _fileSystemService.GetTemporaryFolder();
-					((IMvxFileStore)_fileSystemService).EnsureFolderExists(tempPath);
+					_fileSystemService.EnsureFolderExists(tempPath);
 					string extractedemImagesPath;
 					var converter = Mvx.Resolve<ISopToGarmetroConverter>();
 					SopSetup sopSetup = converter.OpenSop(sopFilePath, tempPath, out extractedemImagesPath);
-					_workbookService.CurrentWorkbook = _applicationService.CreateNew(sopSetup);
+					_stateService.CurrentWorkbook = _workbookService.CreateNew(sopSetup);
 					// The freshly converted setup counts as unchanged until the user edits it.
-					if (sopSetup != null) ((DirtyBase)sopSetup).IsDirty = false;
+					if (sopSetup != null) sopSetup.IsDirty = false;
 					// The current path becomes the imported file's path with its extension
 					// changed. A later Save then writes next to the source file and does not
 					// overwrite it.
-					_workbookService.CurrentFilePath = _fileSystemService.ChangeExtension(sopFilePath, EmbeddedStrings.GetString(987));
+					_stateService.CurrentFilePath = _fileSystemService.ChangeExtension(sopFilePath, EmbeddedStrings.GetString(987));
 				}
 				catch (Exception e)
 				{
@@ -349,7 +349,7 @@ namespace App2
 
 		private void CreateNewExecute()
 		{
-			if (_workbookService.IsDirty)
+			if (_stateService.IsDirty)
 			{
 				if (!MessageBoxService.ShowYesNoQuestionBox(EmbeddedStrings.GetString(44955), EmbeddedStrings.GetString(45052), MessageBoxResult.No))
 				{
@@ -357,9 +357,9 @@ namespace App2
 				}
             }
 			var newSop = new SopSetup();
-			((EntityBase)newSop.SopSettings).Title = LocalizationService.GetString(EmbeddedStrings.GetString(45149));
-			_workbookService.CurrentWorkbook = _applicationService.CreateNew(newSop);
-			_workbookService.CurrentFilePath = ((EntityBase)newSop).Title;
+			newSop.SopSettings.Title = LocalizationService.GetString(EmbeddedStrings.GetString(45149));
+			_stateService.CurrentWorkbook = _workbookService.CreateNew(newSop);
+			_stateService.CurrentFilePath = newSop.Title;
 		}
 
 		private bool CreateNewCanExecute()
@@ -404,7 +404,7 @@ namespace App2
 
 		private bool SaveAsNewWorkbookCanExecute()
 		{
-			return WorkbookIsLoaded() && !_workbookService.IsNewWorkbook;
+			return WorkbookIsLoaded() && !_stateService.IsNewWorkbook;
 		}
 
 		private void SaveAsNewWorkbookExecute()
@@ -417,9 +417,9 @@ namespace App2
 
 			if (!result) return;
 
-			_workbookService.CurrentWorkbook.Model.SopSettings.SopId = Guid.NewGuid();
-			_workbookService.CurrentWorkbook.Model.SopSettings.SopVersion = new Version(0, 0, 0, 0).ToString();
-			_workbookService.CurrentWorkbook.Model.SopSettings.CreationDate = DateTime.Now;
+			_stateService.CurrentWorkbook.Model.SopSettings.SopId = Guid.NewGuid();
+			_stateService.CurrentWorkbook.Model.SopSettings.SopVersion = new Version(0, 0, 0, 0).ToString();
+			_stateService.CurrentWorkbook.Model.SopSettings.CreationDate = DateTime.Now;
 
 			SaveAsFile();
 
@@ -430,13 +430,13 @@ namespace App2
 		{
 			// The save dialog is pre-filled with the current path, which for a new workbook is its
 			// title.
-			_fileDialogService.FileName = _workbookService.CurrentFilePath;
+			_fileDialogService.FileName = _stateService.CurrentFilePath;
 			bool? dialogResult = _fileDialogService.ShowSaveDialog(EmbeddedStrings.GetString(44825));
 			// A null or false result both mean cancel. The current path changes only when the user
 			// confirms.
 			if (dialogResult.HasValue && dialogResult.Value)
 			{
-				_workbookService.CurrentFilePath = _fileDialogService.FileName;
+				_stateService.CurrentFilePath = _fileDialogService.FileName;
 				SaveFile();
 			}
 		}
@@ -451,7 +451,7 @@ namespace App2
 			try
 			{
 				ExportResources();
-				SaveWorkbookTo(_workbookService.CurrentFilePath);
+				SaveWorkbookTo(_stateService.CurrentFilePath);
 				MessengerService.Publish(new SopExportedMessage(this));
 			}
 			catch (FileNotFoundException e) // For the case the user has saved it in another folder
@@ -467,11 +467,11 @@ namespace App2
 		/// <param name="filePath">File path under witch the workbook has to be saved</param>
 		public void SaveWorkbookTo(string filePath)
 		{
-			var workbookAccess = _workbookService.CurrentWorkbook;
+			var workbookAccess = _stateService.CurrentWorkbook;
 			// The dirty flag is cleared only after Save returns, so a failed save keeps the
 			// workbook marked as changed.
-			_applicationService.Save(workbookAccess, filePath);
-			((DirtyBase)workbookAccess.Model).IsDirty = false;
+			_workbookService.Save(workbookAccess, filePath);
+			workbookAccess.Model.IsDirty = false;
 
 		}
 
@@ -486,7 +486,7 @@ namespace App2
 		/// </summary>
 		private bool WorkbookIsLoaded()
 		{
-			return _workbookService.CurrentWorkbook != null;
+			return _stateService.CurrentWorkbook != null;
 		}
 		
 		#endregion
@@ -612,7 +612,7 @@ namespace App2
 		/// </summary>
 		public bool ConfirmClose()
 		{
-			if (_workbookService.IsDirty)
+			if (_stateService.IsDirty)
 			{
 				var messageText = _localizationService.GetString(EmbeddedStrings.GetString(45651));
 				var messageCaption = _localizationService.GetString(EmbeddedStrings.GetString(45754));
@@ -629,7 +629,7 @@ namespace App2
 						return false;
 					default:
 						SaveExecute();
-						return _workbookService.IsDirty;
+						return _stateService.IsDirty;
 				}
 			}
 			// The shutdown message is published only when there are no unsaved changes. The dirty

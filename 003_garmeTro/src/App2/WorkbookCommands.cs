@@ -20,11 +20,11 @@ namespace App2
 			// Fields are initialised before this body runs, so the list holds the same instances
 			// the properties return. Undo and redo are not here, so RemoveCommand never touches
 			// them.
-			var res = new List<SwappableCommand>
+			_commands = new List<SwappableCommand>
 			{
 				_newFormCommand,
 				_newVobCommand,
-				_newObjectCommand,
+				_newAssetCommand,
 				_deleteCommand,
 				_openCommand,
 				_closeCommand,
@@ -41,8 +41,6 @@ namespace App2
 				_collapseToSecondCommand,
 				_expandAllCommand
 			};
-
-			_commands = res;
 		}
 
 		private readonly SwappableCommand _newFormCommand = new SwappableCommand();
@@ -57,12 +55,12 @@ namespace App2
 			set { _newFormCommand.InnerCommand = value; }
 		}
 
-		private readonly SwappableCommand _newObjectCommand = new SwappableCommand();
+		private readonly SwappableCommand _newAssetCommand = new SwappableCommand();
 
 		public IMvxCommand NewAssetCommand
 		{
-			get { return _newObjectCommand; }
-			set { _newObjectCommand.InnerCommand = value; }
+			get { return _newAssetCommand; }
+			set { _newAssetCommand.InnerCommand = value; }
 		}
 
 		private readonly SwappableCommand _newVobCommand = new SwappableCommand();

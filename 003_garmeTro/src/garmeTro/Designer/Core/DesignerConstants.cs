@@ -41,7 +41,7 @@ namespace garmeTro.Designer.Core
 
         /// <summary>
         ///     Identifies the filter extension for Intellegent Profile Packages containing 
-        ///     garmeTro and Obrolix Mapping files
+        ///     garmeTro and dox42 Mapping files
         /// </summary>
         public const string IppFileExtensionFilter = "DEFINE CONSTANT HERE";
 
@@ -51,7 +51,7 @@ namespace garmeTro.Designer.Core
         public const string SopFileExtension = "garmetro";
 
         /// <summary>
-        ///     Defines the file extension for Obrolix Mapping files
+        ///     Defines the file extension for dox42 Mapping files
         /// </summary>
         public const string Dox42MappingFileExtension = "dm";
 

@@ -42,25 +42,25 @@ namespace garmeTro.Designer.Core.Platform
                     var hasLifeCicle = viewModelType.GetInterfaces().Contains(typeof(IViewModelLifeCycleInfo));
                     if (hasLifeCicle)
                     {
-                        foreach (var tuple in viewModelsOfType)
+                        foreach (var cacheItem in viewModelsOfType)
                         {
-                            IViewModelLifeCycleInfo info = (IViewModelLifeCycleInfo) tuple.ViewModel;
-                            // The first cached instance that is a singleton or whose ShouldReuse
+                            IViewModelLifeCycleInfo info = (IViewModelLifeCycleInfo) cacheItem.ViewModel;
+                            // The first cached instance that is a singleton or whose CanReuse
                             // accepts the new parameters wins.
-                            if (info.IsSingleton || CanBeReused(tuple.ViewModel, parameterValues))
+                            if (info.IsSingleton || CanBeReused(cacheItem.ViewModel, parameterValues))
                             {
-                                viewModel = tuple.ViewModel;
+                                viewModel = cacheItem.ViewModel;
                                 // A reused instance still gets its custom init methods called with
                                 // the new parameters.
                                 CallCustomInitMethods(viewModel, parameterValues);
                                 return true;
                             }
                         }
-                        var b = base.TryLoad(viewModelType, parameterValues, savedState, out viewModel);
+                        var loaded = base.TryLoad(viewModelType, parameterValues, savedState, out viewModel);
                         // Only an instance that loaded is cached.
-                        if (b)
+                        if (loaded)
                             viewModelsOfType.Add(new ViewModelCacheItem(parameterValues,viewModel));
-                        return b;
+                        return loaded;
                     }
                     return base.TryLoad(viewModelType, parameterValues, savedState, out viewModel);
                 }
@@ -87,10 +87,10 @@ namespace garmeTro.Designer.Core.Platform
             var viewModelsOfType = Cache[viewModel.GetType()];
             if (viewModelsOfType != null)
             {
-                var tup = viewModelsOfType.FirstOrDefault(c => c.ViewModel == viewModel);
-                if(tup != null)
+                var cacheItem = viewModelsOfType.FirstOrDefault(c => c.ViewModel == viewModel);
+                if(cacheItem != null)
                 {
-                    viewModelsOfType.Remove(tup);
+                    viewModelsOfType.Remove(cacheItem);
                 }   
             }
         }

@@ -8,14 +8,14 @@ namespace garmeTro.Designer.Core.Services.Commands
 {
     public class RedoCommand : garmeTro.Designer.Core.Services.Commands.IRedoCommand
     {
-        private MvxSubscriptionToken _LockChangedTaskToken;
+        private MvxSubscriptionToken _scopeChangedMessageToken;
         private IUndoRedoScope _CurrentScope;
 
         public RedoCommand(IMvxMessenger messenger)
         {
             // The token is held in a field so the subscription stays alive for the lifetime of
             // this command.
-            _LockChangedTaskToken = messenger.Subscribe<ScopeChangedMessage>(OnScopeChanged);
+            _scopeChangedMessageToken = messenger.Subscribe<ScopeChangedMessage>(OnScopeChanged);
         }
 
         /// <summary>

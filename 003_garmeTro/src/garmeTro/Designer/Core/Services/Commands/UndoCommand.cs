@@ -29,22 +29,22 @@ namespace garmeTro.Designer.Core.Services.Commands
 
 		private void OnScopeChangedMessage(ScopeChangedMessage message)
 		{
-			var oldSOP = message.OldScope as IUndoRedoScope;
+			var oldScope = message.OldScope as IUndoRedoScope;
 
 			// Unhook from the old service first, or it would keep raising CanExecuteChanged for a
 			// document that is no longer active.
-			if (oldSOP != null)
-				if (oldSOP.UndoRedoService != null)
-					oldSOP.UndoRedoService.CanUndoChanged -= OnUndoRedoServiceCanUndoChanged;
+			if (oldScope != null)
+				if (oldScope.UndoRedoService != null)
+					oldScope.UndoRedoService.CanUndoChanged -= OnUndoRedoServiceCanUndoChanged;
 
-			var newSOP = message.NewScope as IUndoRedoScope;
-			if (newSOP != null)
-				if (newSOP.UndoRedoService != null)
-					newSOP.UndoRedoService.CanUndoChanged += OnUndoRedoServiceCanUndoChanged;
+			var newScope = message.NewScope as IUndoRedoScope;
+			if (newScope != null)
+				if (newScope.UndoRedoService != null)
+					newScope.UndoRedoService.CanUndoChanged += OnUndoRedoServiceCanUndoChanged;
 
 			// Set even when the new scope is null or not an undo scope, so CanExecute then returns
 			// false.
-			_currentUndoRedoScope = newSOP;
+			_currentUndoRedoScope = newScope;
 
 			RaiseCanExecuteChanged();
 		}

@@ -44,9 +44,9 @@ namespace garmeTro.Designer.Core.Services.FieldTypes
 		/// Registering the same type twice throws ArgumentException, so replacing a factory needs
 		/// ClearLibrary first.
 		/// </summary>
-		public void RegisterFactory(Type nodeType, IFieldTypeViewModelFactory factory)
+		public void RegisterFactory(Type fieldType, IFieldTypeViewModelFactory factory)
 		{
-			_factories.Add(nodeType, factory);
+			_factories.Add(fieldType, factory);
 		}
 
 		/// <summary>

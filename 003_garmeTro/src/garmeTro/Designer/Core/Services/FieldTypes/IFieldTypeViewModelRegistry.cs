@@ -10,9 +10,9 @@ namespace garmeTro.Designer.Core.Services.FieldTypes
         IFieldTypeViewModel CreateViewModel(FieldTypeBase fieldType, IQuestionNodeViewModel viewModel);
 
         /// <summary>
-        /// Factories are keyed by node Type; CreateViewModel takes the field type used to pick one.
+        /// Factories are keyed by field type; CreateViewModel takes the field type used to pick one.
         /// </summary>
-        void RegisterFactory(Type nodeType, IFieldTypeViewModelFactory factory);
+        void RegisterFactory(Type fieldType, IFieldTypeViewModelFactory factory);
 
         void ClearLibrary();
     }
