@@ -3,7 +3,7 @@ namespace App2
     public interface IConfigurator
     {
         /// <summary>
-        /// Readiness check to make before relying on configuration.
+        /// Points the configuration at the default paths; true when it was updated.
         /// </summary>
         bool UpdateDefaultPaths();
     }

@@ -79,8 +79,8 @@ namespace garmeTro.Designer.Core.ViewModels
 		{
 			foreach (var model in modelCollection)
 			{
-				var viewModelCopy = modelIdProperty(model);
-				var viewModel = viewModelCollection.Where(vm => modelIdProperty(viewModelProperty(vm)) == viewModelCopy).FirstOrDefault();
+				var modelId = modelIdProperty(model);
+				var viewModel = viewModelCollection.Where(vm => modelIdProperty(viewModelProperty(vm)) == modelId).FirstOrDefault();
 				if (viewModel != null)
 				{
 					// The second pass compares by reference, so replaceAction must make

@@ -21,15 +21,15 @@ namespace garmeTro.Designer.Core.ViewModels
             // a plain list is numbered once here and never again.
             var collection = ChildViewModels as System.Collections.Specialized.INotifyCollectionChanged;
             if (collection != null)
-                collection.CollectionChanged += (s_, e_) =>
+                collection.CollectionChanged += (sender, args) =>
                 {
                     // Every change renumbers the whole list, so after removing the second of three
                     // children the remaining two become 1 and 2. Children that are not
                     // MindMapNodeViewModelBase are skipped and do not use up a number.
-                    var qs = ((System.Collections.IEnumerable)s_).OfType<MindMapNodeViewModelBase>().ToList();
-                    for (int i = 0; i < qs.Count; i++)
+                    var children = ((System.Collections.IEnumerable)sender).OfType<MindMapNodeViewModelBase>().ToList();
+                    for (int i = 0; i < children.Count; i++)
                     {
-                        qs[i].Number = i + 1;
+                        children[i].Number = i + 1;
                     }
                 };
 

@@ -411,7 +411,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                    vob.Title = GetNameProposal(newEntityTitle, names);
                    _stateService.CurrentWorkbook.AddVob(vob);
 
-                   var viewModel = ShowViewModel<Designer.Observations.VobDocumentViewModel>(new EntityIdRequest<Guid>(vob.Id));
+                   ShowViewModel<Designer.Observations.VobDocumentViewModel>(new EntityIdRequest<Guid>(vob.Id));
                }, CanCreateWorkbookElements));
             }
         }
@@ -454,7 +454,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
                     }
                     else if (SelectedVob != null)
                     {
-                        var viewModel = ShowViewModel<Designer.Observations.VobDocumentViewModel>(new EntityIdRequest<Guid>(SelectedVob.Node.Id));
+                        ShowViewModel<Designer.Observations.VobDocumentViewModel>(new EntityIdRequest<Guid>(SelectedVob.Node.Id));
                     }
                 }, () => SelectedForm != null || SelectedVob != null));
             }
@@ -528,8 +528,8 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
 
         private void UpdateMenuItemsWithModel()
         {
-            var availableVobsMenuItems = Model.AvailableVobs;
-            UpdateVmCollection(AvailableVobs, availableVobsMenuItems, avm => avm.Node,
+            var vobs = Model.AvailableVobs;
+            UpdateVmCollection(AvailableVobs, vobs, avm => avm.Node,
                 AddVob, RemoveVob);
 
             UpdateItemMenuOnFormAvailabilityForFormSectionChange();
@@ -538,8 +538,8 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
         private void UpdateItemMenuOnFormAvailabilityForFormSectionChange()
         {
             // The model's forms are copied into a fresh collection before synchronising.
-            var formMenuItems = new ObservableCollection<Form>(Model.AvailableForms);
-            UpdateVmCollection(AvailableForms, formMenuItems, avm => avm.Node,
+            var forms = new ObservableCollection<Form>(Model.AvailableForms);
+            UpdateVmCollection(AvailableForms, forms, avm => avm.Node,
                 AddForm, RemoveForm);
         }
 
@@ -607,7 +607,7 @@ namespace garmeTro.Designer.Core.ViewModels.Explore
             {
                 _stateService.ExplorerViewModel = null;
             }
-            bool closed = Close(this);
+            Close(this);
         }
 
         public bool CanClose

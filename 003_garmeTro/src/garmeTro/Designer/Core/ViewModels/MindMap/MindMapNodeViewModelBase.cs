@@ -253,8 +253,7 @@ namespace garmeTro.Designer.Core.ViewModels.MindMap
             {
                 // Numbers are shown only for direct children of the root: there must be a parent,
                 // and that parent must have none.
-                var value = ParentViewModel != null && ParentViewModel.ParentViewModel == null;
-                return value;
+                return ParentViewModel != null && ParentViewModel.ParentViewModel == null;
             }
         }
 
@@ -303,13 +302,13 @@ namespace garmeTro.Designer.Core.ViewModels.MindMap
 
             // Both steps run as one undo unit, so a single undo restores the old child visibility
             // and scrolls the node into view again.
-            var electron = new CompositeCommand(EmbeddedStrings.GetString(1798), null, null, null, false, null);
-            electron.AddCommand(new RelayCommand(EmbeddedStrings.GetString(1798), delegate { this.AreChildrenVisible = value; }, delegate { this.AreChildrenVisible = !value; }, null));
+            var command = new CompositeCommand(EmbeddedStrings.GetString(1798), null, null, null, false, null);
+            command.AddCommand(new RelayCommand(EmbeddedStrings.GetString(1798), delegate { this.AreChildrenVisible = value; }, delegate { this.AreChildrenVisible = !value; }, null));
             // The same action runs for execute and undo, because the node should be brought into
             // view in both directions.
-            electron.AddCommand(new RelayCommand(EmbeddedStrings.GetString(1829), delegate { BringIntoView(); }, delegate { BringIntoView(); }, null));
+            command.AddCommand(new RelayCommand(EmbeddedStrings.GetString(1829), delegate { BringIntoView(); }, delegate { BringIntoView(); }, null));
 
-            this.UndoRedoService.ExecuteCommand(electron, null);
+            this.UndoRedoService.ExecuteCommand(command, null);
         }
 
         protected override void OnNodeChangingOverride(Node oldNode, Node newNode)
@@ -342,12 +341,12 @@ namespace garmeTro.Designer.Core.ViewModels.MindMap
             bool isSameNode = this == droppedNode;
 
             // CHECK IF A DROPPED NODE IS MOVED INTO A DESCENDANT OF ITSELF
-            bool isDuplicate = droppedNode.GetDescendants().Any(a => (object)a == (object)this);
+            bool isDescendantOfDropped = droppedNode.GetDescendants().Any(a => (object)a == (object)this);
 
             // A copy may be dropped onto one of its own descendants, since the original stays in
             // place, but a move there would put the node inside its own subtree. Dropping a node
             // onto itself is refused either way.
-            if (isSameNode || (!copy && isDuplicate))
+            if (isSameNode || (!copy && isDescendantOfDropped))
             {
                 return false;
             }

@@ -231,9 +231,9 @@ namespace garmeTro.Designer.Core.ViewModels.MindMap
 
     public override void Close()
     {
-      var canDetachCollapseToFirst = _commandService.RemoveCommand(CollapseToFirstCommand);
-      var canDetachCollapseToSecond = _commandService.RemoveCommand(CollapseToSecondCommand);
-      var canDetachExpandAll = _commandService.RemoveCommand(ExpandAllCommand);
+      _commandService.RemoveCommand(CollapseToFirstCommand);
+      _commandService.RemoveCommand(CollapseToSecondCommand);
+      _commandService.RemoveCommand(ExpandAllCommand);
       base.Close();
     }
 

@@ -713,8 +713,8 @@ namespace garmeTro.Designer.Core.ViewModels.MindMap
                         where sibling.Name == this.Name
                         select sibling).Any()))
             {
-                var t = new StaticNameAssigner();
-                t.Assign(this.Node, true);
+                var assigner = new StaticNameAssigner();
+                assigner.Assign(this.Node, true);
             }
         }
 

@@ -38,7 +38,7 @@ namespace garmeTro.Designer.Core.ViewModels.Designer.Observations
                 // for example, going from 2 to 4 makes undo set 2 again.
                 var oldValue = TypedFieldType.DecimalPlaces;
 
-                var ureCommand = new RelayCommand(
+                var command = new RelayCommand(
                         "TXT_HINT_DECIMAL_PLACES",
                         delegate
                             {
@@ -50,7 +50,7 @@ namespace garmeTro.Designer.Core.ViewModels.Designer.Observations
                             },
                             null);
 
-                UndoRedoService.ExecuteCommand(ureCommand, null);
+                UndoRedoService.ExecuteCommand(command, null);
             }
         }
 

@@ -93,7 +93,7 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.FieldTypes
         {
             get
             {
-                List<SelectableFindingViewModel> existing = _stateService.CurrentWorkbook.AvailableFindings.Select(foo => new SelectableFindingViewModel(foo, this, this)).ToList();
+                List<SelectableFindingViewModel> existing = _stateService.CurrentWorkbook.AvailableFindings.Select(finding => new SelectableFindingViewModel(finding, this, this)).ToList();
 
                 // Maintain existing items list when available.
                 var deleted = _itemsSource.Except(existing).ToList();
@@ -112,7 +112,7 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.FieldTypes
                 // command.
                 if (this.AvailableFindings!=null)
                 {
-                    var deletedAvailables = this.AvailableFindings.Except(existing.Select(foo=>foo.Id)).ToList();
+                    var deletedAvailables = this.AvailableFindings.Except(existing.Select(finding=>finding.Id)).ToList();
                     foreach (var item in deletedAvailables)
                     {
                         this.AvailableFindings.Remove(item);
@@ -121,7 +121,7 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.FieldTypes
 
                 // The cached list is replaced by a new list sorted by title, so every read returns
                 // a different list instance.
-                this._itemsSource = _itemsSource.OrderBy(foo => foo.Title).ToList();
+                this._itemsSource = _itemsSource.OrderBy(finding => finding.Title).ToList();
                 return this._itemsSource;
             }
         }
@@ -213,23 +213,23 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.FieldTypes
 
                     // Selecting and deselecting are mirror actions; each is the undo of the other.
                     // Both assume AvailableFindings is not null.
-                    Action<object> action1 = o =>
+                    Action<object> selectFinding = o =>
                     {
                         _parent.AvailableFindings.Add(_finding.Id);
                         RaisePropertyChanged(() => IsSelected);
                     };
-                    Action<object> action2 = o =>
+                    Action<object> deselectFinding = o =>
                     {
                         _parent.AvailableFindings.Remove(_finding.Id);
                         RaisePropertyChanged(() => IsSelected);
                     };
                     if (value)
                     {
-                        _undoRedoProvider.UndoRedoService.ExecuteCommand(new RelayCommand("Finding selected", action1, action2, null), null);
+                        _undoRedoProvider.UndoRedoService.ExecuteCommand(new RelayCommand("Finding selected", selectFinding, deselectFinding, null), null);
                     }
                     else
                     {
-                        _undoRedoProvider.UndoRedoService.ExecuteCommand(new RelayCommand("Finding deselected", action2, action1, null), null);
+                        _undoRedoProvider.UndoRedoService.ExecuteCommand(new RelayCommand("Finding deselected", deselectFinding, selectFinding, null), null);
                     }
                 }
             }

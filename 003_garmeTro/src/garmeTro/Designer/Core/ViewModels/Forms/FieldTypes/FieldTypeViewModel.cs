@@ -51,19 +51,19 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.FieldTypes
 				// swapped view model, then init of the new one; undo reverses them as a unit.
 				var changeCommand = new CompositeCommand(Strings.FieldTypeChangedText, null, null, null, true, null);
 
-				var cleanUpCommand = changeCommand.AddCommand(CreateCleanupCommand());
+				changeCommand.AddCommand(CreateCleanupCommand());
 
 				// Captured before the change so undo can restore the previous type instance.
 				var oldType = Node.FieldType;
 
-				var setTypeCommand = changeCommand.AddCommand(new RelayCommand(Strings.FieldTypeChangedText,(o) => Node.FieldType = value,o => Node.FieldType = oldType, null));
+				changeCommand.AddCommand(new RelayCommand(Strings.FieldTypeChangedText,(o) => Node.FieldType = value,o => Node.FieldType = oldType, null));
 
 				// The new view model is built once, outside the commands, so redo after undo
 				// reinstates the same instance rather than a fresh one.
 				var newFieldType = fieldTypeRegistry.CreateViewModel(value,Parent);
 				var currentFieldType = this;
 
-				var setNewViewModelCommand = changeCommand.AddCommand(new RelayCommand(Strings.FieldTypeChangedText,
+				changeCommand.AddCommand(new RelayCommand(Strings.FieldTypeChangedText,
 					x =>
 					{
 						Parent.FieldType = newFieldType;
@@ -73,7 +73,7 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.FieldTypes
 						Parent.FieldType = currentFieldType;
 					}, null));
 
-				var initCommand = changeCommand.AddCommand(newFieldType.CreateInitCommand());
+				changeCommand.AddCommand(newFieldType.CreateInitCommand());
 
 				// The composite is handed to the undo service only after all steps are added;
 				// whether it runs here depends on that service.

@@ -110,10 +110,10 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.FieldTypes
 
 			if (!canCopy)
 				return false;
-			var deleteParent = context.AffectedItems.Contains(Parent);
-			var deleteYesAnswer = context.AffectedItems.Contains(Parent.ChildViewModels[0]);
-			var deleteNoAnswer = context.AffectedItems.Contains(Parent.ChildViewModels[1]);
-			if (deleteParent && deleteYesAnswer && deleteNoAnswer)
+			var copyParent = context.AffectedItems.Contains(Parent);
+			var copyYesAnswer = context.AffectedItems.Contains(Parent.ChildViewModels[0]);
+			var copyNoAnswer = context.AffectedItems.Contains(Parent.ChildViewModels[1]);
+			if (copyParent && copyYesAnswer && copyNoAnswer)
 				return true;
 			return false;
 		}

@@ -46,20 +46,20 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels
 
         public ReportRenderOptionEnumerable RenderType
         {
-            get { return ((LocalizedForm)this.Node).RenderType; }
+            get { return this.Node.RenderType; }
             set
             {
-                if (((LocalizedForm)this.Node).RenderType == value)
+                if (this.Node.RenderType == value)
                 {
                     return;
                 }
 
                 // The old render type is captured here so undo restores this exact value.
-                var oldValue = ((LocalizedForm)this.Node).RenderType;
+                var oldValue = this.Node.RenderType;
 
                 var command = new RelayCommand(AppStyleResources.ChangedPropertyMessagePattern,
-                    o => { ((LocalizedForm)Node).RenderType = value; }, o => {
-                        ((LocalizedForm) Node).RenderType = oldValue;
+                    o => { Node.RenderType = value; }, o => {
+                        Node.RenderType = oldValue;
                     }, null);
 
                 UndoRedoService.ExecuteCommand(command, null);

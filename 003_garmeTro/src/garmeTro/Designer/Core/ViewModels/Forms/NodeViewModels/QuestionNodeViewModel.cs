@@ -207,10 +207,10 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels
         /// </summary>
         public override bool CanAdd(MindMapNodeViewModelBase droppedNode, bool copy, int index = -1)
         {
-            bool test = base.CanAdd(droppedNode, copy, index);
-            if (!test)
+            bool canAdd = base.CanAdd(droppedNode, copy, index);
+            if (!canAdd)
             {
-                return test;
+                return canAdd;
             }
             return FieldType.CanAdd(droppedNode, copy, index);
         }
@@ -218,10 +218,10 @@ namespace garmeTro.Designer.Core.ViewModels.Forms.NodeViewModels
         public override bool CanDelete(IMindmapOperationContext context)
         {
             // As with CanAdd, the field type gets a say only once the base allows the delete.
-            bool test = base.CanDelete(context);
-            if (!test)
+            bool canDelete = base.CanDelete(context);
+            if (!canDelete)
             {
-                return test;
+                return canDelete;
             }
             return FieldType.CanDelete(this, context);
         }
