@@ -48,9 +48,9 @@ namespace garmeTro.Platform.Core.Strategies
         /// <param name="nodes">The nodes.</param>
         private void EnsureStaticName(System.Collections.Generic.IEnumerable<garmeTro.Core.Entities.Sop.Nodes.Node> nodes)
         {
-            foreach (Node nodes2 in nodes)
+            foreach (Node node in nodes)
             {
-                assigner.Assign(nodes2);
+                assigner.Assign(node);
             }
         }
     }

@@ -24,8 +24,8 @@ namespace garmeTro.Platform.Core.Strategies
             foreach (Form form in setup.AvailableForms)
                 CollectLocalizedEntities(form);
 
-            foreach (Vob vob1 in setup.AvailableVobs)
-                CollectLocalizedEntities(vob1);
+            foreach (Vob vob in setup.AvailableVobs)
+                CollectLocalizedEntities(vob);
         }
 
         /// <summary>
@@ -40,8 +40,8 @@ namespace garmeTro.Platform.Core.Strategies
             foreach (Form form in setup.AvailableForms)
                 DistributeLocalizedEntities(form);
 
-            foreach (Vob vob1 in setup.AvailableVobs)
-                DistributeLocalizedEntities(vob1);
+            foreach (Vob vob in setup.AvailableVobs)
+                DistributeLocalizedEntities(vob);
         }
 
         #endregion
@@ -58,8 +58,8 @@ namespace garmeTro.Platform.Core.Strategies
             foreach (Form form in setup.AvailableForms)
                 DistributeLocalizedEntities(form);
 
-            foreach (Vob vob1 in setup.AvailableVobs)
-                DistributeLocalizedEntities(vob1);
+            foreach (Vob vob in setup.AvailableVobs)
+                DistributeLocalizedEntities(vob);
         }
 
         #endregion
@@ -74,15 +74,15 @@ namespace garmeTro.Platform.Core.Strategies
             {
                 if (localizedNode.LocalizedLanguage != null)
                 {
-                    foreach (Language language1 in localizedNode.LocalizedLanguage.Languages)
+                    foreach (Language nodeLanguage in localizedNode.LocalizedLanguage.Languages)
                     {
-                        foreach (LocalizedEntity localizedEntity1 in language1.LocalizedEntities)
+                        foreach (LocalizedEntity localizedEntity in nodeLanguage.LocalizedEntities)
                         {
                             // The indexer is expected to return the root's language for this
                             // culture, so the root must already hold every culture used by its
                             // descendants.
-                            Language language2 = root.LocalizedLanguage[language1.Culture];
-                            language2.AddLocalizedEntity(localizedEntity1);
+                            Language rootLanguage = root.LocalizedLanguage[nodeLanguage.Culture];
+                            rootLanguage.AddLocalizedEntity(localizedEntity);
                         }
                     }
                     // The node's library is cleared and removed so only the root library is
@@ -107,22 +107,22 @@ namespace garmeTro.Platform.Core.Strategies
 
                 // Assumes the root's LocalizedLanguage is not null; a root without one throws
                 // here.
-                foreach (Language language1 in root.LocalizedLanguage.Languages)
+                foreach (Language rootLanguage in root.LocalizedLanguage.Languages)
                 {
                     // Adds any culture the node lacks so the indexer below finds it.
-                    if (localizedNode.LocalizedLanguage.Languages.All(l => l.Culture != language1.Culture))
-                        localizedNode.LocalizedLanguage.AddLanguage(new Language { Culture = language1.Culture });
+                    if (localizedNode.LocalizedLanguage.Languages.All(l => l.Culture != rootLanguage.Culture))
+                        localizedNode.LocalizedLanguage.AddLanguage(new Language { Culture = rootLanguage.Culture });
 
-                    Language language2 = localizedNode.LocalizedLanguage[language1.Culture];
-                    // Materialised with ToArray because entities are removed from language1 inside
+                    Language nodeLanguage = localizedNode.LocalizedLanguage[rootLanguage.Culture];
+                    // Materialised with ToArray because entities are removed from rootLanguage inside
                     // the loop.
-                    LocalizedEntity[] localizedEntityArray =language1.LocalizedEntities.Where(ent => ent.EntityId == localizedNode.Id).ToArray();
-                    foreach (LocalizedEntity localizedEntity1 in localizedEntityArray)
+                    LocalizedEntity[] nodeEntities =rootLanguage.LocalizedEntities.Where(ent => ent.EntityId == localizedNode.Id).ToArray();
+                    foreach (LocalizedEntity localizedEntity in nodeEntities)
                     {
-                        language2.AddLocalizedEntity(localizedEntity1);
+                        nodeLanguage.AddLocalizedEntity(localizedEntity);
                         // Moved entries leave the root library, so after distribution it holds
                         // only entities whose node was not found.
-                        language1.RemoveLocalizedEntity(localizedEntity1.EntityId);
+                        rootLanguage.RemoveLocalizedEntity(localizedEntity.EntityId);
                     }
                 }
             }
