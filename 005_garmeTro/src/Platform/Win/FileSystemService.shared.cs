@@ -185,8 +185,7 @@ namespace garmeTro.Platform.Win
         /// </summary>
         protected override string FullPath(string path)
         {
-            string result = Path.GetFullPath(path);
-            return result;
+            return Path.GetFullPath(path);
         }
 
         public void CreateDirectory(string directoryPath)

@@ -25,8 +25,7 @@ namespace garmeTro.Platform.Win
             if (HttpContext.Current != null)
             {
                 string root = Path.GetFullPath(Path.Combine(RuntimeEnvironment.GetRuntimeDirectory(), @"..\.."));
-                string path2 = root + (Environment.Is64BitProcess ? @"\Framework64\" : @"\Framework\") + RuntimeEnvironment.GetSystemVersion() + @"\Temporary ASP.NET Files";
-                path = path2;
+                path = root + (Environment.Is64BitProcess ? @"\Framework64\" : @"\Framework\") + RuntimeEnvironment.GetSystemVersion() + @"\Temporary ASP.NET Files";
             }
             return isUnique ? Path.Combine(path, Guid.NewGuid().ToString()) : path;
         }

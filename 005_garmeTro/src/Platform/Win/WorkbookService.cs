@@ -129,13 +129,13 @@ namespace garmeTro.Platform.Win
 				//   In this case we create dummy photo representing missing photo ('jpg_ACC_10013' at time this comment was written)
 				//   and tag it as not to be saved on workbook save.
 				if (jifo.Photo != null && jifo.Photo.Url==null) {
-					foreach (var sloti in jifo.FormSlots) {
-						if (sloti.Photo!=null){
+					foreach (var slot in jifo.FormSlots) {
+						if (slot.Photo!=null){
 								// These slots get a placeholder photo when the form photo has no
 								// URL, replacing any photo the slot already had.
 								var iclphoto=new garmeTro.Core.Entities.Sop.Photo("/jiflobbies/jpg_ACC_10013.photo.png", "/inspections/{0}/jpg_ACC_10013.photo.png");
 								iclphoto.Id="jpg_ACC_10013";
-								sloti.Photo=iclphoto;
+								slot.Photo=iclphoto;
 						}
 					}				
 				}
@@ -183,7 +183,7 @@ namespace garmeTro.Platform.Win
 				//Save model
                 Serializer.Serialize(setup, temporaryStream);
                 
-                temporaryStream.Seek(0, 0);
+                temporaryStream.Seek(0, SeekOrigin.Begin);
                 var temporaryModelPath = FileSystem.PathCombine(temporaryFolder, FileName);
                 FileSystem.WriteBytes(temporaryModelPath, temporaryStream.ToArray());
 
