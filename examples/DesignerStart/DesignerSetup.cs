@@ -1,5 +1,5 @@
 // The designer's platform setup, done here because the WPF desktop host is not rebuilt: builds the
-// container, registers the platform services of 004/005 and the console view layer, then lets the
+// container, registers the platform services of garmeTro.Platform.Core and .Win and the console view layer, then lets the
 // application register its own services.
 using App2;
 using Cirrious.CrossCore;
