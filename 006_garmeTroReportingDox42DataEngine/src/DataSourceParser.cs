@@ -22,7 +22,7 @@ namespace garmeTro.Reporting.Dox42.DataEngine
         /// </summary>
         public DataSourceParser()
         {
-            Setup cvvsetup = Setup.Instance;
+            Setup setup = Setup.Instance;
         }
 
 

@@ -117,9 +117,8 @@ namespace garmeTro.Reporting.Dox42.DataEngine
         {
             foreach (var repeatedLine in repeatedLines)
             {
-                Node repeatedLineAsNode = repeatedLine;
                 foreach (var repeatedHeadline in repeatedLine.RepeatedHeadlines)
-                    CreateRowFromObservationDetails(dt, repeatedHeadline.Children, repeatedLineAsNode);
+                    CreateRowFromObservationDetails(dt, repeatedHeadline.Children, repeatedLine);
             }
         }
 

@@ -46,7 +46,7 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
             foreach (var optionalForm in model.SelectedOptionalForms)
             {
                 optionalForm.UpdateReferences();
-                var details = ((Node) optionalForm).GetDescendants(NodeFilter, SubNodeFilter).OfType<ObservationDetail>();
+                var details = optionalForm.GetDescendants(NodeFilter, SubNodeFilter).OfType<ObservationDetail>();
                 
                 foreach (ObservationDetail detail in details)
                 {

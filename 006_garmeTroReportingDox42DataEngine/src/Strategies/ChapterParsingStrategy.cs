@@ -21,10 +21,6 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
             dt.Columns.Add(TableFields.PrintOption, typeof(string));
             dt.Columns.Add(TableFields.ParentId, typeof(Guid));
 
-            // The base path is computed but never read.
-            var codeBase = this.GetType().Assembly.Location;
-            var basePath = System.IO.Path.GetDirectoryName(codeBase);
-
             foreach (var form in model.SelectedOptionalForms)
             {
                 form.UpdateReferences();

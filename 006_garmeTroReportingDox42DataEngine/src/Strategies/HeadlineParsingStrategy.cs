@@ -44,7 +44,7 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
         {
             // Every headline is added no matter what its print option is, unlike the question and
             // answer tables, which filter by print option.
-            foreach (var headline in ((Node)form).GetDescendants().OfType<Headline>())
+            foreach (var headline in form.GetDescendants().OfType<Headline>())
             {
                 AddHeadline(headline, dt);
             }
@@ -84,18 +84,18 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
 
         private void InsertDummyHeadlinesForDirectChapterGroupsWithoutHeadlines(Form form, DataTable dt)
         {
-            var directGroupObservations = new HashSet<Group>();
-            var directGroupObservation = form.GetDescendants()
+            var parentGroups = new HashSet<Group>();
+            var directGroupObservations = form.GetDescendants()
                                                 .OfType<Observation>()
                                                 .Where(x => x.GetPath().OfType<Headline>().Count() == 0 
                                                          && x.GetPath().OfType<Group>().Count() > 0);
 
-            foreach (var observation in directGroupObservation)
+            foreach (var observation in directGroupObservations)
             {
-                directGroupObservations.Add(observation.GetPath().OfType<Group>().First());
+                parentGroups.Add(observation.GetPath().OfType<Group>().First());
             }
 
-            foreach (var group in directGroupObservations)
+            foreach (var group in parentGroups)
             {
                 AddDummyHeadlineForGroup(group, dt);
             }

@@ -58,8 +58,7 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
                 table.Rows.Add(row);
             }
 
-            var resultTable = RearrangeTableForTwoPictureColumns(table);
-            return resultTable;
+            return RearrangeTableForTwoPictureColumns(table);
         }
 
         private DataTable RearrangeTableForTwoPictureColumns(DataTable dt)
@@ -74,11 +73,11 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
             // Each distinct asset type yields its non-merged pictures two per row, sorted by
             // inspected asset text. An odd count leaves the last right side empty; for example, 5
             // pictures give 3 rows.
-            foreach (DataRow r2 in dt.DefaultView.ToTable(true, groupBy).Rows)
+            foreach (DataRow assetTypeRow in dt.DefaultView.ToTable(true, groupBy).Rows)
             {
                 // The Guid is quoted in the filter string so the DataTable expression compares it
                 // as a value.
-                DataRow[] rows = dt.Select(string.Format("{0} = '{1}' AND {2} = False", groupBy, r2[0], isMerged), sortBy);
+                DataRow[] rows = dt.Select(string.Format("{0} = '{1}' AND {2} = False", groupBy, assetTypeRow[0], isMerged), sortBy);
                 for (int i = 0; i < rows.Count(); i += 2)
                 {
                     DataRow row = resultTable.NewRow();
@@ -90,9 +89,9 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
 
             // Merged pictures come after all non-merged ones, one per row, with only the left side
             // filled.
-            foreach (DataRow r3 in dt.DefaultView.ToTable(true, groupBy).Rows)
+            foreach (DataRow assetTypeRow in dt.DefaultView.ToTable(true, groupBy).Rows)
             {
-                DataRow[] rows = dt.Select(string.Format("{0} = '{1}' AND {2} = True", groupBy, r3[0], isMerged), sortBy);
+                DataRow[] rows = dt.Select(string.Format("{0} = '{1}' AND {2} = True", groupBy, assetTypeRow[0], isMerged), sortBy);
                 for (int i = 0; i < rows.Count(); i++)
                 {
                     DataRow row = resultTable.NewRow();

@@ -34,7 +34,7 @@ namespace garmeTro.Reporting.Dox42.DataEngine.Strategies
             foreach (var optionalForm in model.SelectedOptionalForms)
             {
                 optionalForm.UpdateReferences();
-                var observations = ((Node) optionalForm).GetDescendants(NodeFilter, SubNodeFilter)
+                var observations = optionalForm.GetDescendants(NodeFilter, SubNodeFilter)
                                                              .OfType<Observation>();
 
                 foreach (Observation observation in observations)
