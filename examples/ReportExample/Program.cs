@@ -1,4 +1,4 @@
-// Example start of the report data source 006: does the dox42 report engine's part for a workbook
+// Example start of the report data source garmeTro.Reporting.Dox42.DataEngine: does the dox42 report engine's part for a workbook
 // file and the table types given on the command line; a missing workbook file is first made with
 // the workbook service. With --path-field the path is not fixed in the command string but taken
 // from the data field Files.Path of a data source the engine loaded before.

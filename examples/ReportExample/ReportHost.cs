@@ -1,4 +1,4 @@
-// The dox42 report engine's part for 006's data source: builds the command string, creates the
+// The dox42 report engine's part for garmeTro.Reporting.Dox42.DataEngine's data source: builds the command string, creates the
 // parser and its data source, declares the columns and loads the table, then prints it.
 using System;
 using System.Data;

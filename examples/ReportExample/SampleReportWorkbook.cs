@@ -16,7 +16,7 @@ namespace ReportExample
 {
     public static class SampleReportWorkbook
     {
-        /// <summary>Builds the sample workbook and saves it to the file with the workbook service of 006's Setup.</summary>
+        /// <summary>Builds the sample workbook and saves it to the file with the workbook service of the data engine's Setup.</summary>
         public static void Save(string file)
         {
             Setup setup = Setup.Instance;
