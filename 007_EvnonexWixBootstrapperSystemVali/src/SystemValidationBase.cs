@@ -295,8 +295,8 @@ namespace Evnonex.Wix.Bootstrapper.SystemValidation
 			BootstrapperApplication.SystemValidation.OnHelpActionProgressChanged ev = HelpActionProgressChanged;
 			if (ev != null)
 			{
-				BootstrapperApplication.SystemValidation.HelpActionProgressChangedEventArgs hca = new BootstrapperApplication.SystemValidation.HelpActionProgressChangedEventArgs(percent);
-				ev(this, hca);
+				BootstrapperApplication.SystemValidation.HelpActionProgressChangedEventArgs hpa = new BootstrapperApplication.SystemValidation.HelpActionProgressChangedEventArgs(percent);
+				ev(this, hpa);
 			}
 		}
 
