@@ -1,4 +1,4 @@
-// The bootstrapper UI host's part, done here because the host is not rebuilt: composes 007's system-validation
+// The bootstrapper UI host's part, done here because the host is not rebuilt: composes Evnonex.Wix.Bootstrapper.SystemValidation's
 // items with MEF and the five "Evnonex.*" exports, runs their OnLoad, and loads Evnonex.DummyLicenseValidator's LicenseValidator by type.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Example start of the installer plug-ins: does the bootstrapper UI host's part for 007's items and Evnonex.DummyLicenseValidator's validator.
+// Example start of the installer plug-ins: does the bootstrapper UI host's part for Evnonex.Wix.Bootstrapper.SystemValidation's items and Evnonex.DummyLicenseValidator's validator.
 // Usage: InstallerExample.exe <configuration.xml> <licence key>
 using System;
 using System.Xml;
