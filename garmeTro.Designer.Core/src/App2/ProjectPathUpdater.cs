@@ -4,7 +4,6 @@ using garmeTro.Designer.Core.Interfaces;
 using System.Linq;
 using System.Xml.Linq;
 using System.IO;
-using Cirrious.MvvmCross.Plugins.File;
 
 namespace App2
 {
